@@ -1,0 +1,194 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+public class Boss_Evil : Boss
+{
+	public RuntimeAnimatorController AnimController;
+
+	private Animator anim;
+
+	private float effect_time;
+
+	private float speed_decrement;
+
+	private float speed;
+
+	private IEnumerator coroutine_FollowPath;
+
+	private AstarMovement astar = new AstarMovement();
+
+	private void Awake()
+	{
+		anim = GetComponent<Animator>();
+		rend = GetComponent<SpriteRenderer>();
+		aud = GetComponent<AudioSource>();
+	}
+
+	public override void Activate(int level)
+	{
+		setStatus(level);
+		anim.runtimeAnimatorController = AnimController;
+		setHuman(level);
+		if (level < 12)
+		{
+			StartCoroutine(Affect());
+		}
+		Move();
+	}
+
+	protected override void setStatus(int level)
+	{
+		speed = HGManager.current.Speed;
+		setColor(level);
+		effect_time = 1.9f + 0.1f * (float)level;
+		speed_decrement = Mathf.Clamp(0.67f + 0.03f * (float)level, 0.7f, 0.9f);
+	}
+
+	private void setColor(int level)
+	{
+		float num = Mathf.Clamp(Mathf.Sqrt((float)(level - 1) * 0.1f), 0f, 1f);
+		Color color = rend.color;
+		color.r = num;
+		color.g = num;
+		color.b = num;
+		rend.color = color;
+	}
+
+	private IEnumerator Affect()
+	{
+		float decrease_factor = speed_decrement;
+		while (decrease_factor > 0.1f)
+		{
+			HGManager.current.Speed = BuffManager.current.Human_Speed.TempMod(0f, decrease_factor);
+			decrease_factor *= speed_decrement;
+			yield return new WaitForSeconds(effect_time);
+		}
+	}
+
+	private void setHuman(int level)
+	{
+		HGManager.current.Resist_Evil = BuffManager.current.Human_ResistEvil.TempMod(0, Mathf.Clamp(0.532f - 0.032f * (float)level, 0.1f, 0.5f));
+		HGManager.current.Resist_Plague = BuffManager.current.Human_ResistPlague.TempMod(0, Mathf.Clamp(0.532f - 0.032f * (float)level, 0.1f, 0.5f));
+		HGManager.current.CoupleProb = BuffManager.current.Human_CoupleProb.TempMod(0, Mathf.Clamp(0.53f - 0.03f * (float)level, 0.2f, 0.5f));
+	}
+
+	public override void Deactivate()
+	{
+		StopMove();
+		StopAllCoroutines();
+		CancelInvoke();
+		GameObject @object = EffectManager.current.GetObject(3);
+		@object.SetActive(value: true);
+		@object.transform.position = base.transform.position;
+		@object.transform.localScale = Vector3.one;
+		SoundManager.current.Sound_efx_inGame_play(ReaperManager.current.getReaper.aud, 8);
+		HGManager.current.Resist_Evil = BuffManager.current.Human_ResistEvil.ReturnMod();
+		HGManager.current.Resist_Plague = BuffManager.current.Human_ResistPlague.ReturnMod();
+		HGManager.current.CoupleProb = BuffManager.current.Human_CoupleProb.ReturnMod();
+		HGManager.current.Speed = BuffManager.current.Human_Speed.ReturnMod();
+		InterfaceManager.current.Add_soulBottle_stack_boss(getReward(MapManager.current.Society_level));
+		ObjectPoolManager.current.PoolObject(base.gameObject);
+		BossManager.current.CrackReactivate();
+		UIManager_PlayScene.current.Synchronize_boss_appear(3);
+	}
+
+	public override void Move()
+	{
+		DecideTarget();
+	}
+
+	private void DecideTarget()
+	{
+		astar.currentNode = AstarManager.current.NodeFromWorldPoint(base.transform.position);
+		if (astar.currentNode.walkable)
+		{
+			astar.targetNode = AstarManager.current.getRandomNode();
+			PathRequestManager.RequestPath(astar.currentNode.WorldPosition, astar.targetNode.WorldPosition, OnPathFound);
+		}
+		else
+		{
+			EscapeBuilding();
+		}
+	}
+
+	public void OnPathFound(Vector3[] newPath, bool pathSuccessful)
+	{
+		if (base.gameObject.activeSelf)
+		{
+			if (coroutine_FollowPath != null)
+			{
+				StopCoroutine(coroutine_FollowPath);
+			}
+			if (pathSuccessful)
+			{
+				astar.path = new System.Collections.Generic.List<Vector3>(newPath);
+				astar.path.Add(astar.targetNode.WorldPosition);
+				coroutine_FollowPath = FollowPath();
+				StartCoroutine(coroutine_FollowPath);
+			}
+			else
+			{
+				DecideTarget();
+			}
+		}
+	}
+
+	private void EscapeBuilding()
+	{
+		if (base.gameObject.activeSelf)
+		{
+			int num = astar.currentNode.gridX - astar.currentNode.gridX % 5;
+			int num2 = astar.currentNode.gridY - astar.currentNode.gridY % 5;
+			astar.targetNode = AstarManager.current.Grid[num, num2];
+			astar.path.Clear();
+			astar.path.Add(astar.targetNode.worldPosition);
+			coroutine_FollowPath = FollowPath();
+			StartCoroutine(coroutine_FollowPath);
+		}
+	}
+
+	private IEnumerator FollowPath()
+	{
+		Vector3 currentWaypoint = astar.path[0];
+		float angle = AstarManager.current.getRotateAngle(base.transform.position, currentWaypoint);
+		Rotate(angle);
+		while (true)
+		{
+			if (base.transform.position == currentWaypoint)
+			{
+				astar.targetIndex++;
+				if (astar.targetIndex >= astar.path.Count)
+				{
+					break;
+				}
+				Vector3 nextWaypoint = astar.path[astar.targetIndex];
+				angle = AstarManager.current.getRotateAngle(currentWaypoint, nextWaypoint);
+				Rotate(angle);
+				currentWaypoint = nextWaypoint;
+			}
+			base.transform.position = Vector3.MoveTowards(base.transform.position, currentWaypoint, speed * Time.deltaTime);
+			yield return null;
+		}
+		StopMove();
+	}
+
+	public void Rotate(float angle)
+	{
+		anim.SetFloat("angle", angle * 180f / (float)Math.PI);
+	}
+
+	public void StopMove()
+	{
+		if (coroutine_FollowPath != null)
+		{
+			StopCoroutine(coroutine_FollowPath);
+		}
+		astar.targetIndex = 0;
+		astar.currentNode = AstarManager.current.NodeFromWorldPoint(base.transform.position);
+		if (base.gameObject.activeSelf)
+		{
+			DecideTarget();
+		}
+	}
+}

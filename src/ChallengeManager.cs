@@ -1,0 +1,65 @@
+using UnityEngine;
+
+public class ChallengeManager : MonoBehaviour {
+    
+    public static ChallengeManager current;
+    
+    private bool male, female;
+    private int house, goldCatch ,soulEat, water, fire, plague, evil, fulllevel;
+
+    void Awake() 
+    {
+        current = this;
+
+        soulEat = 0;
+    }
+
+    public void addSoulEat(int value)
+    {
+        soulEat += value;
+    }
+
+    public void Synchronize_challenge()
+    {
+        if(InterfaceManager.current.Female_num<=0){male = true;}
+        if(InterfaceManager.current.Male_num<=0){female = true;}
+        goldCatch = EndingManager.current.gold_catch;
+    }
+
+    public void Synchronize_data(Challenge temp)
+    {
+        if(EndingManager.current.final){temp.JudgeClear(0, -1, -1);}
+        if(male){temp.JudgeClear(1, -1, -1);}
+        if(female){temp.JudgeClear(2, -1, -1);}
+        temp.JudgeClear(3, 0, house);
+        temp.JudgeClear(4, 0, goldCatch);
+        temp.JudgeClear(5, 0, soulEat);
+        temp.JudgeClear(6, 0, water);
+        temp.JudgeClear(7, 0, fire);
+        temp.JudgeClear(8, 0, plague);
+        temp.JudgeClear(9, 0, evil);
+        Debug.Log(InterfaceManager.current.SoulBottle_stack);
+        temp.JudgeClear(10, InterfaceManager.current.SoulBottle_stack, -1);
+    }
+
+    public void Add_house_challenge()
+    {
+        this.house ++;
+    }
+    public void Add_water_challenge()
+    {
+        this.water ++;
+    }
+    public void Add_fire_challenge()
+    {
+        this.fire ++;
+    }
+    public void Add_plague_challenge()
+    {
+        this.plague ++;
+    }
+    public void Add_evil_challenge()
+    {
+        this.evil ++;
+    }
+}

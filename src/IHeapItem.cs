@@ -1,0 +1,3 @@
+public interface IHeapItem<T> : System.IComparable<T> {
+    int HeapIndex { get; set; }
+}

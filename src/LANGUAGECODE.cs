@@ -1,0 +1,1 @@
+enum LANGUAGECODE { KOR, ENG, ZH_CN, ZH_TW }
