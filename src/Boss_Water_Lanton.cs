@@ -61,7 +61,7 @@ public class Boss_Water_Lanton : MonoBehaviour
 		if (col.gameObject.layer == 8 || col.gameObject.layer == 9)
 		{
 			int index = ObjectPoolManager.current.object_nameToInt(col.name);
-			HGManager.current.getHG[index].Die(broken: false);
+			HGManager.current.getHG[index].Die(false);
 		}
 		else if (col.gameObject.CompareTag("reaper_block"))
 		{

@@ -126,6 +126,9 @@ public class SoundManager : MonoBehaviour {
 
     ////EFX_inGAme
 
+    // The reaper's sounds in sound_efx_inGame; the other callers use 0, 2, 6, 8, 9 and 15 to 17.
+    public enum SoundEFX_inGameList { hit_knockback = 10, blink, speedup, feast_charge, timepause }
+
     public void Sound_efx_inGame_play(AudioSource aud, int num)
     {
         if (sound_efx_playAble)

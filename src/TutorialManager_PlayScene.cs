@@ -6,6 +6,9 @@ public class TutorialManager_PlayScene : MonoBehaviour {
 
     private int curaction;
 
+    // The tutorial step that a spirit spawn completes; the other steps are checked by number.
+    public enum Action { spawnSpirit = 2 }
+
     void Awake () {
         current = this;
 	}

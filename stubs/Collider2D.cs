@@ -1,0 +1,30 @@
+// Stand-in for the Unity engine: a 2D shape on an object; overlapping shapes send trigger messages.
+namespace UnityEngine
+{
+    public abstract class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Vector2 offset;
+
+        internal Vector2 Center
+        {
+            get
+            {
+                Vector3 s = transform.lossyScale;
+                return (Vector2)transform.position + new Vector2(offset.x * s.x, offset.y * s.y);
+            }
+        }
+
+        internal abstract bool OverlapsCircle(Vector2 center, float radius);
+        internal abstract bool OverlapsBox(Vector2 center, Vector2 half);
+
+        internal bool Overlaps(Collider2D other)
+        {
+            if (other is CircleCollider2D circle) return OverlapsCircle(circle.Center, circle.WorldRadius);
+            BoxCollider2D box = (BoxCollider2D)other;
+            return OverlapsBox(box.Center, box.Half);
+        }
+
+        internal bool OverlapPoint(Vector2 point) { return OverlapsCircle(point, 0f); }
+    }
+}
