@@ -51,7 +51,8 @@ public static class Commands
     public static void Press(string typeAndMethod, string argument)
     {
         string[] parts = typeAndMethod.Split('.');
-        Type type = typeof(TitleManager).Assembly.GetType(parts[0]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + parts[0]);
+        Type type = typeof(TitleManager).Assembly.GetType(parts[0]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + parts[0])
+            ?? typeof(GameObject).Assembly.GetType("UnityEngine.Purchasing." + parts[0]);
         UnityEngine.Object target = type == null ? null : UnityEngine.Object.FindObjectOfType(type);
         if (target == null)
         {

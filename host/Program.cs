@@ -18,6 +18,7 @@ public static class Program
         Application.quitting += () => running = false;
         Scenes.Register();
         SceneManager.LoadScene(scene);
+        Application.Run(Application.frameTime);
         string line;
         while (running && (line = Console.ReadLine()) != null)
         {

@@ -741,7 +741,7 @@ public class UIManager_MainScene : MonoBehaviour
         DataManager_MainScene.current.Challenge_current.openReward[num] = false;
         Challenge tmp = DataManager_MainScene.current.Challenge_current;
         tmp.setNewObject(num);
-        tmp.JudgeClear(num, -1, -1);
+        tmp.JudgeClear(num, tmp.curcount[num], -1);
         Synchronize_challenges(num);
         Judge_soulBall_make();
         Judge_soulBottle_upgrade();

@@ -21,6 +21,7 @@ namespace UnityEngine
         internal bool Overlaps(Collider2D other)
         {
             if (other is CircleCollider2D circle) return OverlapsCircle(circle.Center, circle.WorldRadius);
+            if (other is PolygonCollider2D polygon) return this is PolygonCollider2D self ? self.OverlapsPolygon(polygon) : polygon.Overlaps(this);
             BoxCollider2D box = (BoxCollider2D)other;
             return OverlapsBox(box.Center, box.Half);
         }
