@@ -8,6 +8,7 @@ public static class Scenes
         SceneManager.AddScene(0, "title", TitleScene.Build);
         SceneManager.AddScene(1, "loading", LoadingScene.Build);
         SceneManager.AddScene(2, "menu", MainMenuScene.Build);
+        SceneManager.AddScene(3, "play", PlayScene.Build);
         SceneManager.AddScene(-1, "ending", EndingScene.Build);
     }
 }

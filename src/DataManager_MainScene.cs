@@ -263,7 +263,7 @@ public class Challenge
         if(count >= 0 || newcount >= 0)
         {            
             // 잠시 0을 카운트
-            if(count == 0)
+            if(count == 0 && newcount >= 0)
             {
                 curcount[code] += newcount;
             }

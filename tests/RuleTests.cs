@@ -73,6 +73,8 @@ public class RuleTests
         c.JudgeClear(10, 500);
         c.JudgeClear(10, 300);
         Assert.Equal(300, c.curcount[10]);
+        c.JudgeClear(10, 0, -1);
+        Assert.Equal(0, c.curcount[10]);
         Assert.False(c.openReward[10]);
     }
 
@@ -248,12 +250,12 @@ public class RuleTests
     public void RequestsAnswerInTurnAndABlockedTargetFails()
     {
         Node[,] grid = GridScene();
-        var answers = new List<(int, bool)>();
-        PathRequestManager.RequestPath(grid[0, 0].worldPosition, grid[5, 5].worldPosition, (p, s) => answers.Add((p.Length, s)));
-        PathRequestManager.RequestPath(grid[0, 0].worldPosition, grid[0, 3].worldPosition, (p, s) => answers.Add((p.Length, s)));
+        var answers = new List<(string, int, bool)>();
+        PathRequestManager.RequestPath(grid[0, 0].worldPosition, grid[5, 5].worldPosition, (p, s) => answers.Add(("blocked", p.Length, s)));
+        PathRequestManager.RequestPath(grid[0, 0].worldPosition, grid[0, 3].worldPosition, (p, s) => answers.Add(("free", p.Length, s)));
         RunUntil(() => answers.Count == 2);
-        Assert.Equal((0, false), answers[0]);
-        Assert.Equal((2, true), answers[1]);
+        Assert.Equal(("blocked", 0, false), answers[0]);
+        Assert.Equal(("free", 2, true), answers[1]);
     }
 
     [Fact]
