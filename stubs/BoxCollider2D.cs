@@ -14,6 +14,12 @@ namespace UnityEngine
             }
         }
 
+        internal override void Bounds(out Vector2 min, out Vector2 max)
+        {
+            min = Center - Half;
+            max = Center + Half;
+        }
+
         internal override bool OverlapsCircle(Vector2 center, float r)
         {
             Vector2 c = Center, h = Half;

@@ -13,7 +13,7 @@ namespace UnityEngine
         {
             get
             {
-                foreach (GameObject g in Engine.Objects())
+                foreach (GameObject g in Engine.All())
                 {
                     Camera c = g.GetComponent<Camera>();
                     if (c != null && c.enabled && g.activeInHierarchy && g.CompareTag("MainCamera")) return c;

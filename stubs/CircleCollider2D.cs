@@ -14,6 +14,13 @@ namespace UnityEngine
             }
         }
 
+        internal override void Bounds(out Vector2 min, out Vector2 max)
+        {
+            float r = WorldRadius;
+            min = Center - new Vector2(r, r);
+            max = Center + new Vector2(r, r);
+        }
+
         internal override bool OverlapsCircle(Vector2 center, float r)
         {
             float d = WorldRadius + r;

@@ -16,6 +16,8 @@ namespace UnityEngine
         }
 
         internal abstract bool OverlapsCircle(Vector2 center, float radius);
+        /// <summary>The corners of a box around the shape, for the quick test before the exact one.</summary>
+        internal abstract void Bounds(out Vector2 min, out Vector2 max);
         internal abstract bool OverlapsBox(Vector2 center, Vector2 half);
 
         internal bool Overlaps(Collider2D other)

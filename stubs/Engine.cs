@@ -18,6 +18,8 @@ namespace UnityEngine
         }
 
         static readonly List<GameObject> objects = new List<GameObject>();
+        static readonly List<MonoBehaviour> scripts = new List<MonoBehaviour>();
+        static readonly List<Collider2D> shapes = new List<Collider2D>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<Delayed> delayed = new List<Delayed>();
         static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
@@ -32,6 +34,12 @@ namespace UnityEngine
 
         internal static long NextSequence() { return ++sequence; }
 
+        internal static void Attached(Component c)
+        {
+            if (c is MonoBehaviour mb) scripts.Add(mb);
+            else if (c is Collider2D col) shapes.Add(col);
+        }
+
         internal static void Register(GameObject g)
         {
             g.sceneName = sceneName;
@@ -39,6 +47,9 @@ namespace UnityEngine
         }
 
         internal static List<GameObject> Objects() { return new List<GameObject>(objects); }
+
+        /// <summary>The live objects themselves, for lookups that call no script.</summary>
+        internal static List<GameObject> All() { return objects; }
 
         internal static void Collect(GameObject g, List<GameObject> into)
         {
@@ -147,6 +158,19 @@ namespace UnityEngine
             }
             coroutines.RemoveAll(c => c.owner.destroyed);
             delayed.RemoveAll(d => d.owner.destroyed);
+            scripts.RemoveAll(c => c.destroyed);
+            shapes.RemoveAll(c => c.destroyed);
+        }
+
+        internal static void DestroyComponent(Component c)
+        {
+            if (c is MonoBehaviour mb)
+            {
+                scripts.Remove(mb);
+                coroutines.RemoveAll(x => x.owner == mb);
+                delayed.RemoveAll(d => d.owner == mb);
+            }
+            else if (c is Collider2D col) shapes.Remove(col);
         }
 
         /// <summary>Ends the objects of one scene, or of every scene.</summary>
@@ -323,32 +347,14 @@ namespace UnityEngine
 
         static List<MonoBehaviour> ActiveBehaviours()
         {
-            var list = new List<MonoBehaviour>();
-            foreach (GameObject g in objects)
-            {
-                if (!g.activeInHierarchy) continue;
-                foreach (Component c in g.components)
-                {
-                    if (c is MonoBehaviour mb && mb.enabled && mb.awoken) list.Add(mb);
-                }
-            }
-            return list;
+            return scripts.FindAll(mb => mb.enabled && mb.awoken && mb.gameObject.activeInHierarchy);
         }
 
         // ---- physics ----
 
         internal static List<Collider2D> ActiveColliders()
         {
-            var list = new List<Collider2D>();
-            foreach (GameObject g in objects)
-            {
-                if (!g.activeInHierarchy) continue;
-                foreach (Component c in g.components)
-                {
-                    if (c is Collider2D col && col.enabled) list.Add(col);
-                }
-            }
-            return list;
+            return shapes.FindAll(c => c.enabled && c.gameObject.activeInHierarchy);
         }
 
         static void FixedStep()
@@ -363,13 +369,30 @@ namespace UnityEngine
                 if (body != null && body.velocity != Vector2.zero) g.transform.position += (Vector3)(body.velocity * Time.fixedDeltaTime);
             }
             var colliders = ActiveColliders();
-            var now = new HashSet<(Collider2D, Collider2D)>();
-            for (int i = 0; i < colliders.Count; i++)
+            int n = colliders.Count;
+            var bodies = new GameObject[n];
+            var heard = new bool[n];
+            var min = new Vector2[n];
+            var max = new Vector2[n];
+            for (int i = 0; i < n; i++)
             {
-                for (int j = i + 1; j < colliders.Count; j++)
+                bodies[i] = Body(colliders[i]);
+                heard[i] = colliders[i].gameObject.GetComponent<MonoBehaviour>() != null;
+                colliders[i].Bounds(out min[i], out max[i]);
+            }
+            var order = new int[n];
+            for (int i = 0; i < n; i++) order[i] = i;
+            Array.Sort(order, (x, y) => min[x].x.CompareTo(min[y].x));
+            var now = new HashSet<(Collider2D, Collider2D)>();
+            for (int oi = 0; oi < n; oi++)
+            {
+                int i = order[oi];
+                for (int oj = oi + 1; oj < n && min[order[oj]].x <= max[i].x; oj++)
                 {
+                    int j = order[oj];
+                    if (min[j].y > max[i].y || max[j].y < min[i].y || ReferenceEquals(bodies[i], bodies[j]) || !(heard[i] || heard[j])) continue;
                     Collider2D a = colliders[i], b = colliders[j];
-                    if (Body(a) == Body(b) || !a.Overlaps(b)) continue;
+                    if (!a.Overlaps(b)) continue;
                     var key = a.sequence < b.sequence ? (a, b) : (b, a);
                     now.Add(key);
                 }
@@ -379,6 +402,7 @@ namespace UnityEngine
             {
                 if (!now.Contains(pair)) ended.Add(pair);
             }
+            ended.Sort(BySequence);
             foreach (var pair in ended)
             {
                 contacts.Remove(pair);
@@ -390,13 +414,18 @@ namespace UnityEngine
             {
                 if (contacts.Add(pair)) started.Add(pair);
             }
-            started.Sort((x, y) => x.Item1.sequence != y.Item1.sequence ? x.Item1.sequence.CompareTo(y.Item1.sequence) : x.Item2.sequence.CompareTo(y.Item2.sequence));
+            started.Sort(BySequence);
             foreach (var pair in started)
             {
                 if (!contacts.Contains(pair)) continue;
                 Trigger(pair.Item1, "OnTriggerEnter2D", pair.Item2);
                 Trigger(pair.Item2, "OnTriggerEnter2D", pair.Item1);
             }
+        }
+
+        static int BySequence((Collider2D, Collider2D) x, (Collider2D, Collider2D) y)
+        {
+            return x.Item1.sequence != y.Item1.sequence ? x.Item1.sequence.CompareTo(y.Item1.sequence) : x.Item2.sequence.CompareTo(y.Item2.sequence);
         }
 
         /// <summary>Colliders on one body (a Rigidbody2D's object and its children) do not meet each other.</summary>

@@ -50,6 +50,7 @@ namespace UnityEngine
             c.gameObjectOwner = this;
             c.sequence = Engine.NextSequence();
             components.Add(c);
+            Engine.Attached(c);
         }
 
         public void SetActive(bool value)
@@ -118,7 +119,7 @@ namespace UnityEngine
         /// <summary>The first active object with that name.</summary>
         public static GameObject Find(string name)
         {
-            foreach (GameObject g in Engine.Objects())
+            foreach (GameObject g in Engine.All())
             {
                 if (g.name == name && g.activeInHierarchy) return g;
             }

@@ -104,7 +104,7 @@ namespace UnityEngine
         public static Object[] FindObjectsOfType(Type type)
         {
             var found = new List<Object>();
-            foreach (GameObject g in Engine.Objects())
+            foreach (GameObject g in Engine.All())
             {
                 if (!g.activeInHierarchy) continue;
                 foreach (Component c in g.components)
@@ -130,6 +130,7 @@ namespace UnityEngine
             {
                 c.gameObject.components.Remove(c);
                 c.destroyed = true;
+                Engine.DestroyComponent(c);
             }
         }
     }

@@ -17,6 +17,17 @@ namespace UnityEngine
             return world;
         }
 
+        internal override void Bounds(out Vector2 min, out Vector2 max)
+        {
+            min = new Vector2(float.MaxValue, float.MaxValue);
+            max = new Vector2(float.MinValue, float.MinValue);
+            foreach (Vector2 v in World())
+            {
+                min = new Vector2(Mathf.Min(min.x, v.x), Mathf.Min(min.y, v.y));
+                max = new Vector2(Mathf.Max(max.x, v.x), Mathf.Max(max.y, v.y));
+            }
+        }
+
         internal override bool OverlapsCircle(Vector2 center, float radius)
         {
             Vector2[] p = World();
