@@ -73,7 +73,8 @@ public static class PlayScene
         plot.ReaperConsume = reaper.Consume;
         plot.FirstCrack = map.cracks[0];
         plot.SecondCrack = map.cracks[3];
-        plot.UnopenCracks = new[] { map.cracks[1], map.cracks[2] };
+        // The first seal's neighbours, shut once it opens, until step 27 lights the second seal.
+        plot.UnopenCracks = new[] { map.cracks[1], map.cracks[2], map.cracks[3] };
     }
 
     /// <summary>"Map" at the island's centre with its 100 tiles, the fog over each seal's area, the 10 seals, the

@@ -1,8 +1,9 @@
 /*
- * Brings one boss at each seal from the second on, chosen by relative odds, and shuts the other
- * seals while it lives; catching it lights them again unless the disaster has begun. Boss types:
- * 0 fire, 1 water, 2 plague, 3 evil, the order of UIManager_PlayScene.Synchronize_boss_appear and
- * of the message pairs 2t, 2t + 1. The boss_* fields are filled by ObjectPoolManager.
+ * Brings one boss at each seal from the second on (none in the tutorial), chosen by relative odds,
+ * and shuts the other seals while it lives; catching it lights them again unless the disaster has
+ * begun. Boss types: 0 fire, 1 water, 2 plague, 3 evil, the order of
+ * UIManager_PlayScene.Synchronize_boss_appear and of the message pairs 2t, 2t + 1. The boss_* fields
+ * are filled by ObjectPoolManager.
  */
 using UnityEngine;
 
@@ -58,7 +59,7 @@ public class BossManager : MonoBehaviour {
     /// </summary>
     public void Boss_spawn(int crack_num)
     {
-        if (MapManager.current.Society_level < 2)
+        if (MapManager.current.Society_level < 2 || TutorialManager_PlayScene.ifTutorial)
         {
             return;
         }

@@ -45,7 +45,6 @@ public class Couple : MonoBehaviour
 
 	public void Init(int male_num, int female_num)
 	{
-		SoundManager.current.Sound_efx_inGame_play(aud, 2);
 		number = ObjectPoolManager.current.object_nameToInt(base.name);
 		SpiritManager.current.Couple_activated.Add(number);
 		husband = HGManager.current.getHG[male_num];
@@ -57,6 +56,7 @@ public class Couple : MonoBehaviour
 		husband.StopMove(false);
 		wife.StopMove(false);
 		base.transform.position = husband.transform.position;
+		SoundManager.current.Sound_efx_inGame_play(aud, 2);
 		husband.transform.parent = base.transform;
 		wife.transform.parent = base.transform;
 		husband.setAnimState(0);

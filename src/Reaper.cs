@@ -208,8 +208,8 @@ public class Reaper : MonoBehaviour {
 		ui_blinkAbleArea.SetActive (false);
 		ui_movementPanel.enabled = true;
 
-		if (TutorialManager_PlayScene.ifTutorial && TutorialPlot_PlayScene.current.Arrows [4].activeSelf) {
-			TutorialPlot_PlayScene.current.Arrows [4].SetActive (false);
+		if (TutorialManager_PlayScene.ifTutorial && TutorialPlot_PlayScene.current.Arrows [10].activeSelf) {
+			TutorialPlot_PlayScene.current.Arrows [10].SetActive (false);
 		}
 
 		setCooldown ();

@@ -70,6 +70,7 @@ public class TutorialPlot_PlayScene : MonoBehaviour {
                 FirstCrack.InitOpen();
                 break;
             case 6:
+                setOtherCrackUnopened();
                 UIManager_Tutorial_PlayScene.current.Show();
                 break;
             case 7:

@@ -4,16 +4,8 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
 
-        internal Vector2 Center
-        {
-            get
-            {
-                Vector3 s = transform.lossyScale;
-                return (Vector2)transform.position + new Vector2(offset.x * s.x, offset.y * s.y);
-            }
-        }
+        internal Vector2 Center { get { return transform.position; } }
 
         internal abstract bool OverlapsCircle(Vector2 center, float radius);
         /// <summary>The corners of a box around the shape, for the quick test before the exact one.</summary>

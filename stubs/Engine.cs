@@ -281,6 +281,18 @@ namespace UnityEngine
 
         // ---- the frame ----
 
+        static void StartNew(List<MonoBehaviour> behaviours)
+        {
+            foreach (MonoBehaviour mb in behaviours)
+            {
+                if (!mb.started && Live(mb))
+                {
+                    mb.started = true;
+                    Call(mb, "Start");
+                }
+            }
+        }
+
         internal static void Frame(float dt)
         {
             inFrame = true;
@@ -288,6 +300,8 @@ namespace UnityEngine
             Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
+            // As in Unity, scripts woken since the last frame start before the fixed step and its triggers.
+            StartNew(ActiveBehaviours());
             if (Input.mouseDown) MouseDown();
             if (Time.timeScale > 0f)
             {
@@ -299,14 +313,7 @@ namespace UnityEngine
                 }
             }
             var behaviours = ActiveBehaviours();
-            foreach (MonoBehaviour mb in behaviours)
-            {
-                if (!mb.started && Live(mb))
-                {
-                    mb.started = true;
-                    Call(mb, "Start");
-                }
-            }
+            StartNew(behaviours);
             foreach (MonoBehaviour mb in behaviours)
             {
                 if (Live(mb) && mb.started) Call(mb, "Update");

@@ -1,11 +1,10 @@
-// Stand-in for the Unity engine: draws nothing, counts what it emits.
+// Stand-in for the Unity engine: draws nothing.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
     {
         public bool playOnAwake = true;
-        internal int emitted;
 
-        public void Emit(int count) { emitted += count; }
+        public void Emit(int count) { }
     }
 }

@@ -1,12 +1,11 @@
 // Stand-in for the Unity engine: position, rotation and scale in a parent-child tree.
 // Children follow their parent's position, rotation and scale.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform parentTransform;
         [NonSerialized] internal List<Transform> children = new List<Transform>();
@@ -103,8 +102,6 @@ namespace UnityEngine
             parentTransform.children.Remove(this);
             parentTransform.children.Add(this);
         }
-
-        public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
         /// <summary>Moves along the object's own axes.</summary>
         public void Translate(Vector3 translation) { position += rotation * translation; }

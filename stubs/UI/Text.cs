@@ -4,7 +4,6 @@ namespace UnityEngine.UI
     public class Text : Behaviour
     {
         public string text = "";
-        public Font font;
         public Color color = Color.white;
     }
 }
