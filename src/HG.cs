@@ -376,6 +376,9 @@ public class HG : MonoBehaviour {
 	}
 
 	public void StartGhost_Building () {
+		// The ghost of one who died in the house: a pooled HG never placed has no human_hg_num of its
+		// own, so it must not take human 0 off the living list when it disappears.
+		ifDeath = true;
 		anim.SetTrigger ("building");
 		StartGhost ();
 	}

@@ -8,7 +8,7 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal IEnumerator routine;
         internal string methodName;
-        internal float resumeAt;
+        internal double resumeAt;
         internal bool done;
         internal int frame;
 

@@ -14,7 +14,7 @@ namespace UnityEngine
         {
             public Object owner;
             public string method;
-            public float at;
+            public double at;
         }
 
         static readonly List<GameObject> objects = new List<GameObject>();
@@ -27,6 +27,9 @@ namespace UnityEngine
         static long sequence;
         static int frameCount;
         static float fixedAccumulator;
+        /// <summary>The scaled time, kept in double so that a wait of n frames ends on the nth frame however long the run.</summary>
+        static double clock;
+        const double Epsilon = 1e-4;
         static bool inFrame;
         internal static int building;
         internal static string sceneName = "";
@@ -258,7 +261,7 @@ namespace UnityEngine
             }
             if (!more) { c.done = true; return; }
             c.frame = frameCount;
-            c.resumeAt = c.routine.Current is WaitForSeconds w ? Time.time + w.seconds : float.NegativeInfinity;
+            c.resumeAt = c.routine.Current is WaitForSeconds w ? clock + w.seconds : double.NegativeInfinity;
         }
 
         internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> match)
@@ -271,7 +274,7 @@ namespace UnityEngine
 
         internal static void Invoke(Object owner, string method, float time)
         {
-            delayed.Add(new Delayed { owner = owner, method = method, at = Time.time + time });
+            delayed.Add(new Delayed { owner = owner, method = method, at = clock + time });
         }
 
         internal static void CancelInvoke(MonoBehaviour owner)
@@ -299,7 +302,8 @@ namespace UnityEngine
             frameCount++;
             Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
-            Time.time += Time.deltaTime;
+            clock += Time.deltaTime;
+            Time.time = (float)clock;
             // As in Unity, scripts woken since the last frame start before the fixed step and its triggers.
             StartNew(ActiveBehaviours());
             if (Input.mouseDown) MouseDown();
@@ -318,7 +322,7 @@ namespace UnityEngine
             {
                 if (Live(mb) && mb.started) Call(mb, "Update");
             }
-            foreach (Delayed d in delayed.FindAll(d => d.at <= Time.time))
+            foreach (Delayed d in delayed.FindAll(d => d.at <= clock + Epsilon))
             {
                 if (!delayed.Remove(d) || d.owner.destroyed) continue;
                 if (d.owner is MonoBehaviour mb) Call(mb, d.method);
@@ -326,7 +330,7 @@ namespace UnityEngine
             }
             foreach (Coroutine c in new List<Coroutine>(coroutines))
             {
-                if (c.done || c.owner.destroyed || c.frame >= frameCount || Time.time < c.resumeAt) continue;
+                if (c.done || c.owner.destroyed || c.frame >= frameCount || clock + Epsilon < c.resumeAt) continue;
                 Step(c);
             }
             coroutines.RemoveAll(c => c.done || c.owner.destroyed);

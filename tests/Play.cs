@@ -21,6 +21,32 @@ public static class Play
         return saveFolder;
     }
 
+    /// <summary>Starts the play in English outside the tutorial, from the save the menu writes (edited), or none.</summary>
+    public static void StartPlay(Action<DataManager_MainScene> save = null)
+    {
+        LanguageManager.languagecode = 1;
+        TutorialManager_PlayScene.ifTutorial = false;
+        string folder = null;
+        if (save != null)
+        {
+            folder = Start(2);
+            Run("wait 0.04");
+            save(DataManager_MainScene.current);
+            DataManager_MainScene.current.Save();
+        }
+        Start(3, folder);
+        Run("wait 0.04");
+    }
+
+    /// <summary>The tap command on the screen pixel over a world point, seen from the camera.</summary>
+    public static string TapAt(Vector3 world)
+    {
+        Camera cam = Camera.main;
+        float unit = 2f * cam.orthographicSize / cam.pixelHeight;
+        Vector3 d = world - cam.transform.position;
+        return FormattableString.Invariant($"tap {360f + d.x / unit} {640f + d.y / unit}");
+    }
+
     public static void Run(params string[] commands)
     {
         foreach (string c in commands) Commands.Run(c);

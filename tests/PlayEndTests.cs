@@ -14,22 +14,8 @@ public class PlayEndTests
     /// <summary>Starts the play in English from the menu's save (edited) and takes the first artifact.</summary>
     static void Start(Action<DataManager_MainScene> save = null)
     {
-        LanguageManager.languagecode = 1;
-        TutorialManager_PlayScene.ifTutorial = false;
-        string folder = Play.Start(2);
-        Play.Run("wait 0.04");
-        if (save != null) save(DataManager_MainScene.current);
-        DataManager_MainScene.current.Save();
-        Play.Start(3, folder);
-        Play.Run("wait 0.04", "press UIManager_PlayScene.Select_artifact 0", "wait 0.2");
-    }
-
-    static string TapAt(Vector3 world)
-    {
-        Camera cam = Camera.main;
-        float unit = 2f * cam.orthographicSize / cam.pixelHeight;
-        Vector3 d = world - cam.transform.position;
-        return FormattableString.Invariant($"tap {360f + d.x / unit} {640f + d.y / unit}");
+        Play.StartPlay(save ?? (d => { }));
+        Play.Run("press UIManager_PlayScene.Select_artifact 0", "wait 0.2");
     }
 
     static void RunUntil(Func<bool> done, float seconds)
@@ -60,14 +46,14 @@ public class PlayEndTests
         Vector3 near = At + new Vector3(1f, 1f, 0f);
         Play.Run("press Reaper.Activate");
         Assert.True(Reaper.ui_blinkAbleArea.activeSelf && !Reaper.ui_movementPanel.enabled);
-        Play.Run(TapAt(near));
+        Play.Run(Play.TapAt(near));
         Near(near, At);
         Assert.Equal(("10", Reaper.skill_active_icon[4]), (Reaper.skill_active_coolTome_text.text, Reaper.skill_active_image.sprite));
         Play.Run("wait 4.5", "press Reaper.Activate");
         Assert.Equal(("6", false), (Reaper.skill_active_coolTome_text.text, Reaper.ui_blinkAbleArea.activeSelf));
         Play.Run("wait 6.1");
         Assert.Equal(("", Reaper.skill_active_icon[0]), (Reaper.skill_active_coolTome_text.text, Reaper.skill_active_image.sprite));
-        Play.Run("press Reaper.Activate", TapAt(At + new Vector3(0f, 4f, 0f)));
+        Play.Run("press Reaper.Activate", Play.TapAt(At + new Vector3(0f, 4f, 0f)));
         Near(near + new Vector3(0f, 2f, 0f), At);
     }
 
@@ -107,7 +93,7 @@ public class PlayEndTests
         GrayscaleEffect gray = Camera.main.GetComponent<GrayscaleEffect>();
         var people = HGManager.current.getHG.FindAll(h => h.gameObject.activeInHierarchy);
         Vector3 to = At + new Vector3(1f, 0f, 0f);
-        Play.Run("press Reaper.Activate", TapAt(to));
+        Play.Run("press Reaper.Activate", Play.TapAt(to));
         var places = people.ConvertAll(h => h.transform.position);
         Play.Run("wait 1");
         Assert.True(Time.timeScale == 0f && gray.enabled);
@@ -147,7 +133,7 @@ public class PlayEndTests
         Start();
         Crack seal = MapManager.current.getCracks[3];
         RunUntil(() => InterfaceManager.current.Population_num >= 14, 90f);
-        Play.Run(TapAt(seal.transform.position));
+        Play.Run(Play.TapAt(seal.transform.position));
         RunUntil(() => seal.Opened, 8f);
         Assert.True(End.notend);
         Assert.Same(UI.population_bar_sprite[1], UI.population_bar_image.sprite);
@@ -179,7 +165,7 @@ public class PlayEndTests
     {
         Start();
         Crack seal = MapManager.current.getCracks[3];
-        Play.Run(TapAt(seal.transform.position), "wait 7");
+        Play.Run(Play.TapAt(seal.transform.position), "wait 7");
         Assert.True(seal.Opened && !End.notend && !Reaper.Consume.enabled);
         Play.Run("wait 5.1");
         Assert.True(UI.ending_frame.activeSelf && UI.canvas_ending.activeSelf && Time.timeScale == 0f);
@@ -191,7 +177,7 @@ public class PlayEndTests
     public void TooManyPeopleWarnFirstThenBringTheDisaster()
     {
         Start();
-        Play.Run(TapAt(MapManager.current.getCracks[0].transform.position), "wait 2");
+        Play.Run(Play.TapAt(MapManager.current.getCracks[0].transform.position), "wait 2");
         RunUntil(() => InterfaceManager.current.Population_num >= 17, 120f);
         Assert.True(UI.population_upperLimit_warn.GetBool("warning") && UI.warning_aud.isPlaying);
         Assert.Contains("The town has been overcrowded.\nOpen another seal to expand", Messages());
@@ -295,15 +281,15 @@ public class PlayEndTests
         };
         formed(false);
         RunUntil(() => formed(true) || heard.Contains(true), 60f);
-        for (int i = 0; i < 4; i++) Play.Run(TapAt(At + new Vector3(2.7f, 0f, 0f)), "wait 2");
+        for (int i = 0; i < 4; i++) Play.Run(Play.TapAt(At + new Vector3(2.7f, 0f, 0f)), "wait 2");
         formed(false);
         RunUntil(() => formed(true), 60f);
 
         AudioClip blink = sound.sound_efx_inGame[(int)SoundManager.SoundEFX_inGameList.blink];
-        Play.Run("press SoundManager.Sound_playAble_control false", "press Reaper.Activate", TapAt(At), "press SoundManager.Sound_playAble_control false");
+        Play.Run("press SoundManager.Sound_playAble_control false", "press Reaper.Activate", Play.TapAt(At), "press SoundManager.Sound_playAble_control false");
         Assert.NotSame(blink, Reaper.aud.clip);
         RunUntil(() => ReaperManager.current.Skill_useAble, 12f);
-        Play.Run("press Reaper.Activate", TapAt(At));
+        Play.Run("press Reaper.Activate", Play.TapAt(At));
         Assert.Same(blink, Reaper.aud.clip);
     }
 }

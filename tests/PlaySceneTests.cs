@@ -12,36 +12,15 @@ public class PlaySceneTests
     static InterfaceManager Town { get { return InterfaceManager.current; } }
     static Transform Reaper { get { return ReaperManager.current.transform; } }
 
-    /// <summary>Starts the play in English outside the tutorial, from the save the menu writes (edited), or none.</summary>
     static void Start(Action<DataManager_MainScene> save = null)
     {
-        LanguageManager.languagecode = 1;
-        TutorialManager_PlayScene.ifTutorial = false;
-        string folder = null;
-        if (save != null)
-        {
-            folder = Play.Start(2);
-            Play.Run("wait 0.04");
-            save(DataManager_MainScene.current);
-            DataManager_MainScene.current.Save();
-        }
-        Play.Start(3, folder);
-        Play.Run("wait 0.04");
+        Play.StartPlay(save);
     }
 
     /// <summary>Takes the artifact in that slot, as its buttons do.</summary>
     static void Choose(int slot)
     {
         Play.Run("press UIManager_PlayScene.Click_artifact " + slot, "press UIManager_PlayScene.Select_artifact " + slot);
-    }
-
-    /// <summary>The screen pixel over a world point, seen from the camera.</summary>
-    static string TapAt(Vector3 world)
-    {
-        Camera cam = Camera.main;
-        float unit = 2f * cam.orthographicSize / cam.pixelHeight;
-        Vector3 d = world - cam.transform.position;
-        return FormattableString.Invariant($"tap {360f + d.x / unit} {640f + d.y / unit}");
     }
 
     /// <summary>Taps the way to a point in steps that stay on the screen, waiting for the reaper to get there.</summary>
@@ -51,7 +30,7 @@ public class PlaySceneTests
         {
             Vector3 from = Camera.main.transform.position;
             Vector3 step = new Vector3(Mathf.Clamp(to.x - from.x, -2.5f, 2.5f), Mathf.Clamp(to.y - from.y, -4.5f, 4.5f), 0f);
-            Play.Run(TapAt(from + step), "wait " + (step.magnitude / ReaperManager.current.Speed + 0.5f));
+            Play.Run(Play.TapAt(from + step), "wait " + (step.magnitude / ReaperManager.current.Speed + 0.5f));
         }
     }
 
@@ -156,7 +135,7 @@ public class PlaySceneTests
         Assert.Equal(2f, Camera.main.orthographicSize);
         Play.Run("touch 300 640 420 640");
         Assert.Equal(5f, Camera.main.orthographicSize);
-        Play.Run("wait 0.1", TapAt(start), "wait 2");
+        Play.Run("wait 0.1", Play.TapAt(start), "wait 2");
         Assert.InRange(Vector2.Distance(start, Reaper.position), 0f, 0.02f);
     }
 
