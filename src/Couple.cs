@@ -95,7 +95,8 @@ public class Couple : MonoBehaviour
 	{
 		if (base.gameObject.activeSelf)
 		{
-			if (pathSuccessful)
+			// A wander to this node or the next gives no waypoints (the target is left out): pick again.
+			if (pathSuccessful && (newPath.Length > 0 || whereToSettle != null))
 			{
 				path = new List<Vector3>(newPath);
 				if (whereToSettle != null)
