@@ -59,8 +59,6 @@ namespace UnityEngine
             set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
         /// <summary>Setting the parent keeps the world position, rotation and scale.</summary>
         public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
 
