@@ -1,9 +1,9 @@
 /*
  * Brings one boss at each seal from the second on (none in the tutorial), chosen by relative odds,
- * and shuts the other seals while it lives; catching it lights them again unless the disaster has
- * begun. Boss types: 0 fire, 1 water, 2 plague, 3 evil, the order of
- * UIManager_PlayScene.Synchronize_boss_appear and of the message pairs 2t, 2t + 1. The boss_* fields
- * are filled by ObjectPoolManager.
+ * at a random walkable place of the town, and shuts the other seals while it lives; catching it
+ * lights them again unless the disaster has begun. Boss types: 0 fire, 1 water, 2 plague, 3 evil,
+ * the order of UIManager_PlayScene.Synchronize_boss_appear and of the message pairs 2t, 2t + 1.
+ * The boss_* fields are filled by ObjectPoolManager.
  */
 using UnityEngine;
 
@@ -78,7 +78,7 @@ public class BossManager : MonoBehaviour {
                 break;
         }
         GameObject boss = ObjectPoolManager.current.GetObject(layer);
-        boss.transform.position = MapManager.current.getCracks[crack_num].transform.position;
+        boss.transform.position = AstarManager.current.getRandomNode().WorldPosition;
         boss.SetActive(true);
         boss.GetComponent<Boss>().Activate(MapManager.current.Society_level + level - 1);
 

@@ -3,7 +3,8 @@
  * makes it a house: its collider (on this object, on a layer in AstarManager.unwalkableMask)
  * blocks the tile's middle but leaves the corner node walkable, where people caught inside
  * escape to. The house bears MakeChildCount humans every MakeChildSpan seconds and falls after
- * RuinTime seconds, or sooner when a fire spirit burns it.
+ * RuinTime seconds, or sooner when a fire spirit burns it; its two people are then gone from the
+ * count. It bears nobody once the play has ended.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -19,13 +20,13 @@ public class Tile : MonoBehaviour {
 
     private static int makechildcount = 1;
     private static float makechildspan = 12f;
-    private static float ruintime = 30f;
+    private static float ruintime = 50f;
 
     void Awake()
     {
         makechildcount = 1;
         makechildspan = 12f;
-        ruintime = 30f;
+        ruintime = 50f;
         house = GetComponent<Collider2D>();
     }
 
@@ -84,6 +85,7 @@ public class Tile : MonoBehaviour {
         while (true)
         {
             yield return new WaitForSeconds(makechildspan);
+            if (!EndingManager.current.notend) yield break;
             for (int i = 0; i < makechildcount; i++)
             {
                 GameObject human = ObjectPoolManager.current.GetObject(10);
@@ -125,6 +127,9 @@ public class Tile : MonoBehaviour {
         MapManager.current.Tiles_settleAble.Add(pointPos);
         SpiritManager.current.Tiles_buildingTiles.Remove(pointPos);
         InterfaceManager.current.Change_house_num(false);
+        InterfaceManager.current.De_male_num();
+        InterfaceManager.current.De_female_num();
+        EndingManager.current.CheckEnding_PeopleDie();
     }
 
     void setHouse(bool built)

@@ -164,8 +164,9 @@ public class MapRuleTests
         bosses.Boss_Water_Level = 3;
         Map.getCracks[3].Open();
         Assert.True(boss.gameObject.activeSelf);
-        // It comes at the opened seal (its first step already taken).
-        Assert.InRange(Vector2.Distance(Map.getCracks[3].transform.position, boss.transform.position), 0f, 0.1f);
+        // It comes at a walkable place of the town, away from the opened seal.
+        Assert.True(AstarManager.current.NodeFromWorldPoint(boss.transform.position).walkable);
+        Assert.True(Vector2.Distance(Map.getCracks[3].transform.position, boss.transform.position) > 1f);
         // Level Society_level 2 + Boss_Water_Level 3 - 1 = 4.
         Assert.Equal(1f + 4 * 0.4f, Boss_Water_Lanton.RotateSpeed, 4);
         Assert.Equal(new[] { false, true, false, false }, Array.ConvertAll(UI.spiritMap_bossFace, f => f.activeSelf));

@@ -132,6 +132,7 @@ public class PlayEndTests
     {
         Start();
         Crack seal = MapManager.current.getCracks[3];
+        Play.Run(Play.TapAt(MapManager.current.getCracks[0].transform.position));
         RunUntil(() => InterfaceManager.current.Population_num >= 14, 90f);
         Play.Run(Play.TapAt(seal.transform.position));
         RunUntil(() => seal.Opened, 8f);
@@ -171,6 +172,28 @@ public class PlayEndTests
         Assert.True(UI.ending_frame.activeSelf && UI.canvas_ending.activeSelf && Time.timeScale == 0f);
         Assert.Equal(new[] { "2/10", "10", "10", "0", "21", "11", "0" }, Array.ConvertAll(new[] { UI.ending_crack, UI.ending_population_cumulative,
             UI.ending_population_most, UI.ending_soulEat, UI.ending_score, UI.ending_time, UI.ending_goldCatch[0] }, t => t.text));
+    }
+
+    [Fact]
+    public void AFallenHouseTakesItsTwoPeopleOffTheCountAndATownBelowItsFloorEnds()
+    {
+        Start();
+        InterfaceManager town = InterfaceManager.current;
+        RunUntil(() => town.House_num > 0, 60f);
+        Tile house = Array.Find(MapManager.current.tiles, t => t.Type == (int)TILETYPE.BUILDING);
+        house.Stop();
+        // The living die down to one over the level-1 floor of 7, the house's two still counted.
+        foreach (HG h in HGManager.current.getHG.FindAll(h => h.gameObject.activeInHierarchy && (h.gameObject.layer == 8 || h.gameObject.layer == 9)))
+        {
+            if (town.Population_num > 8) h.Die();
+        }
+        Assert.True(town.Population_num == 8 && End.notend);
+        int male = town.Male_num, female = town.Female_num;
+        house.Fire();
+        Assert.Equal((male - 1, female - 1), (town.Male_num, town.Female_num));
+        Assert.False(End.notend);
+        Play.Run("wait 5.1");
+        Assert.True(UI.ending_frame.activeSelf && UI.canvas_ending.activeSelf);
     }
 
     [Fact]

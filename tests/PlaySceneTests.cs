@@ -185,8 +185,8 @@ public class PlaySceneTests
         Play.Run("wait 3");
         Assert.True(Vector2.Distance(child.transform.position, house.transform.position) > 1f);
 
-        RunUntil(() => house.Type == (int)TILETYPE.EMPTY, 30f - (Time.time - built) + 0.1f);
-        Assert.InRange(Time.time - built, 29.9f, 30.1f);
+        RunUntil(() => house.Type == (int)TILETYPE.EMPTY, 50f - (Time.time - built) + 0.1f);
+        Assert.InRange(Time.time - built, 49.9f, 50.1f);
         Assert.False(house.GetComponent<BoxCollider2D>().enabled);
         Assert.Contains(house.PointPos, Map.Tiles_settleAble);
         Assert.True(AstarManager.current.NodeFromWorldPoint(house.transform.position).walkable);
@@ -201,6 +201,8 @@ public class PlaySceneTests
         Walk(Map.getCracks[0].transform.position);
         RunUntil(() => Town.Population_num >= 14, 90f);
         Crack seal = Map.getCracks[3];
+        BossManager bosses = BossManager.current;
+        (bosses.Boss_Fire_Prob, bosses.Boss_Water_Prob, bosses.Boss_Evil_Prob) = (0, 0, 0);
         Walk(seal.transform.position);
         Assert.True(UI.crack_open_panel.activeSelf);
         float fill = UI.crack_open_bar.fillAmount;
@@ -212,7 +214,6 @@ public class PlaySceneTests
 
         Walk(seal.transform.position);
         RunUntil(() => seal.Opened, Crack.OpenTime + 0.1f);
-        float opened = Time.time;
         Assert.Equal((2, "2/10"), (Map.Society_level, UI.crack_text.text));
         Assert.False(Map.fog.GetChild(3).GetComponent<Collider2D>().enabled);
         Assert.Contains(new Point(0, 2), Map.Tiles_settleAble);
@@ -225,21 +226,21 @@ public class PlaySceneTests
         Assert.All(Map.getCracks, c => Assert.False(c.OpenAble));
         Assert.True(UI.canvas_artifact.activeSelf);
 
-        // The reaper stands where the boss comes, so it takes it once time runs, and the seals beside
-        // the opened ones shine again, seal 3's neighbours 5 and 7 among them.
-        float spawnAt = opened + SpiritManager.current.SpawnTime;
+        // The reaper walks to the boss and takes it, and the seals beside the opened ones shine again,
+        // seal 3's neighbours 5 and 7 among them.
         Choose(0);
-        Walk(seal.transform.position + new Vector3(0f, -1f, 0f));
-        Play.Run("wait 1");
+        Walk(BossManager.current.boss_plague.transform.position);
         Assert.DoesNotContain(UI.spiritMap_bossFace, f => f.activeSelf);
         bool[] shining = Array.ConvertAll(Map.getCracks, c => c.OpenAble);
         Assert.Equal(new[] { false, true, true, false, false, true, false, true, false, false }, shining);
         Assert.Equal(0f, Map.fog.GetChild(3).GetComponent<SpriteRenderer>().color.a);
-        RunUntil(() => Time.time >= spawnAt, 20f);
-        var spirits = new List<GameObject>(SpiritManager.current.Evil_Activated);
-        spirits.AddRange(SpiritManager.current.Fire_Activated);
-        spirits.AddRange(SpiritManager.current.Plague_Activated);
-        spirits.AddRange(SpiritManager.current.Water_Activated);
-        Assert.Contains(spirits, s => Vector2.Distance(s.transform.position, seal.transform.position) < 0.1f);
+        RunUntil(() =>
+        {
+            var spirits = new List<GameObject>(SpiritManager.current.Evil_Activated);
+            spirits.AddRange(SpiritManager.current.Fire_Activated);
+            spirits.AddRange(SpiritManager.current.Plague_Activated);
+            spirits.AddRange(SpiritManager.current.Water_Activated);
+            return spirits.Exists(s => Vector2.Distance(s.transform.position, seal.transform.position) < 0.1f);
+        }, SpiritManager.current.SpawnTime + 1f);
     }
 }

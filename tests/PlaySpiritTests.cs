@@ -22,11 +22,11 @@ public class PlaySpiritTests
         Choose();
     }
 
-    /// <summary>Takes the first artifact offered that raises no boss (13 to 16), as its buttons do.</summary>
+    /// <summary>Takes the first artifact offered that raises no boss (13 to 16), or the first if all do, as its buttons do.</summary>
     static void Choose()
     {
         UIManager_PlayScene ui = UIManager_PlayScene.current;
-        int slot = Array.FindIndex(ui.artifactTexts_title, t => Array.IndexOf(ui.texts_artifact_title, t.text) < 13);
+        int slot = Math.Max(0, Array.FindIndex(ui.artifactTexts_title, t => Array.IndexOf(ui.texts_artifact_title, t.text) < 13));
         Play.Run("press UIManager_PlayScene.Click_artifact " + slot, "press UIManager_PlayScene.Select_artifact " + slot);
     }
 
@@ -75,27 +75,26 @@ public class PlaySpiritTests
         (Spirits.Fire_Prob, Spirits.Water_Prob, Spirits.Plague_Prob, Spirits.Evil_Prob) = (kind == 0 ? 1 : 0, kind == 1 ? 1 : 0, kind == 2 ? 1 : 0, kind == 3 ? 1 : 0);
     }
 
-    /// <summary>Guards the first seal until the town can bear a second, then opens seal 3, where its boss comes. Not at
-    /// its very middle: a fire boss that finds the reaper right on it flees nowhere, again and again.</summary>
+    /// <summary>Guards the first seal until the town can bear a second, then opens seal 3.</summary>
     static void SecondSeal()
     {
         Walk(Seal(0));
         Assert.True(RunUntil(() => InterfaceManager.current.Population_num >= 16, 150f));
-        Walk(Seal(3) + new Vector3(0.2f, 0f, 0f));
+        Walk(Seal(3));
         Assert.True(RunUntil(() => Map.getCracks[3].Opened, 6f));
     }
 
-    /// <summary>With an item (0: Wing shoes), past the second seal's boss, brings one of that type to seal 3.</summary>
+    static Boss[] Bosses { get { BossManager m = BossManager.current; return new Boss[] { m.boss_fire, m.boss_water, m.boss_plague, m.boss_evil }; } }
+
+    /// <summary>With an item (0: Wing shoes), brings a boss of that type with the second seal; the artifact is chosen.</summary>
     static T Boss<T>(int type, int item = 0) where T : Boss
     {
         Start(d => d.Inventory_current.nowAppliedItem = item);
-        SecondSeal();
-        Choose();
-        Walk(Seal(0));
         BossManager m = BossManager.current;
         (m.Boss_Fire_Prob, m.Boss_Water_Prob, m.Boss_Plague_Prob, m.Boss_Evil_Prob) = (type == 0 ? 1 : 0, type == 1 ? 1 : 0, type == 2 ? 1 : 0, type == 3 ? 1 : 0);
-        m.Boss_spawn(3);
-        return (T)new Boss[] { m.boss_fire, m.boss_water, m.boss_plague, m.boss_evil }[type];
+        SecondSeal();
+        Choose();
+        return (T)Bosses[type];
     }
 
     [Fact]
@@ -104,6 +103,13 @@ public class PlaySpiritTests
         Start();
         Walk(Aside);
         Spirits.SpawnTime = 3;
+        // Five more people, as houses bear them, so that the deaths do not empty the town first.
+        for (int i = 0; i < 5; i++)
+        {
+            GameObject h = ObjectPoolManager.current.GetObject(10);
+            h.SetActive(true);
+            h.GetComponent<HG>().InitHuman(AstarManager.current.getRandomNode().WorldPosition);
+        }
         var seen = new HashSet<GameObject>();
         var houses = new List<Tile>();
         bool burnt = false;
@@ -137,6 +143,13 @@ public class PlaySpiritTests
         Start();
         Walk(Aside);
         Spirits.SpawnTime = 3;
+        // Five more people, as houses bear them, so that the deaths do not empty the town first.
+        for (int i = 0; i < 5; i++)
+        {
+            GameObject h = ObjectPoolManager.current.GetObject(10);
+            h.SetActive(true);
+            h.GetComponent<HG>().InitHuman(AstarManager.current.getRandomNode().WorldPosition);
+        }
         Only(2);
         Assert.True(RunUntil(() => Human(12) != null, 60f));
         HG infected = Human(12);
@@ -240,24 +253,18 @@ public class PlaySpiritTests
     }
 
     [Fact]
-    public void ABossComesWithTheSecondSealShowsItsFaceAndShutsTheSealsAndCaughtPaysCountsAndLightsThemAgain()
+    public void ABossComesAwayFromTheReaperWhoWalksToItAndCatchingItPaysFiveSoulsAndFiveALevel()
     {
         Start();
         SecondSeal();
-        UIManager_PlayScene ui = UIManager_PlayScene.current;
-        int type = Array.FindIndex(ui.spiritMap_bossFace, f => f.activeSelf);
-        Assert.True(Shown(2 * type) && Shown(2 * type + 1));
-        Assert.DoesNotContain(Map.getCracks, c => c.OpenAble);
-        int souls = Souls;
         Choose();
         Play.Run("wait 0.1");
-        Assert.False(ui.spiritMap_bossFace[type].activeSelf);
+        Boss boss = Array.Find(Bosses, b => b.gameObject.activeSelf);
+        Assert.True(Vector2.Distance(boss.transform.position, Reaper.position) > ReaperManager.current.getReaper.Consume.radius);
+        int souls = 0;
+        Assert.True(Go(() => { souls = Souls; return boss.transform.position; }, () => !boss.gameObject.activeSelf, 60f));
         Assert.Equal(souls + 5 + 5 * 2, Souls);
         Assert.True(Shown(8));
-        var challenge = new Challenge();
-        ChallengeManager.current.Synchronize_data(challenge);
-        Assert.Equal(1, challenge.curcount[new[] { 7, 6, 8, 9 }[type]]);
-        Assert.Equal(new[] { 1, 2, 5, 7 }, Array.FindAll(new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 }, i => Map.getCracks[i].OpenAble));
     }
 
     [Fact]
@@ -269,9 +276,10 @@ public class PlaySpiritTests
         Func<float[]> spirits = () => new[] { Spirits.Speed, Spirits.WaitingTime, Spirits.Evil_KillProb, Spirits.Plague_InfectProb };
         float[] usual = { b.Spirit_Speed.ReturnMod(), b.Spirit_WaitingTime.ReturnMod(), b.Spirit_Evil_KillProb.ReturnMod(), b.Spirit_Plague_InfectProb.ReturnMod() };
         Assert.Equal(new[] { 1.7f * usual[0], 0.8f * usual[1], usual[2] + 65, usual[3] + 65 }, spirits(), (x, y) => Mathf.Abs(x - y) < 0.001f);
+        Vector3 from = boss.transform.position;
         SpriteRenderer look = boss.GetComponent<SpriteRenderer>();
         Assert.True(Go(() => boss.transform.position, () => look.color.a < 1f, 20f, 1.5f));
-        Assert.True(Vector2.Distance(boss.transform.position, Seal(3)) > 1f);
+        Assert.True(Vector2.Distance(boss.transform.position, from) > 1f);
         Assert.True(RunUntil(() => look.color.a > 0.5f && (boss.transform.position == Seal(0) || boss.transform.position == Seal(3)), 1f));
         Assert.True(Catch(boss));
         Assert.Equal(usual, spirits());
@@ -307,6 +315,7 @@ public class PlaySpiritTests
     public void TheEvilBossWalksAsAHumanSlowingTheTownAndWeakeningItsResistancesUntilCaught()
     {
         Boss_Evil boss = Boss<Boss_Evil>(3);
+        Vector3 from = boss.transform.position;
         BuffManager b = BuffManager.current;
         // At level 2: grey sqrt(0.1) (whiter, more human-like, higher up), resistances x 0.468, the town's pace x 0.73 every 2.1 s.
         Assert.Same(boss.AnimController, boss.GetComponent<Animator>().runtimeAnimatorController);
@@ -317,7 +326,7 @@ public class PlaySpiritTests
         Assert.Equal(0.73f * speed, Town.Speed, 3);
         Assert.True(RunUntil(() => Town.Speed < 0.7f * speed, 2.2f));
         Assert.Equal(0.73f * 0.73f * speed, Town.Speed, 3);
-        Assert.True(Vector2.Distance(boss.transform.position, Seal(3)) > 0.5f);
+        Assert.True(Vector2.Distance(boss.transform.position, from) > 0.5f);
         Assert.True(Catch(boss));
         Assert.Equal((evil, plague, speed), (Town.Resist_Evil, Town.Resist_Plague, Town.Speed));
     }

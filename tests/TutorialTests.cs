@@ -33,7 +33,7 @@ public class TutorialTests : IDisposable
     }
 
     /// <summary>Plays frame by frame until the next text shows, and checks on each frame that only evil
-    /// spirits are out, no boss and no golden spirit; it counts the frames an evil spirit touches someone.</summary>
+    /// spirits are out, no boss, no golden spirit and no ghost (nobody dies); it counts the frames an evil spirit touches someone.</summary>
     void UntilText(string text, float seconds)
     {
         SpiritManager s = SpiritManager.current;
@@ -46,6 +46,7 @@ public class TutorialTests : IDisposable
             Assert.Empty(s.Plague_Activated);
             Assert.DoesNotContain(new Boss[] { b.boss_evil, b.boss_fire, b.boss_plague, b.boss_water }, x => x.gameObject.activeSelf);
             Assert.False(Spirit_Gold.current.gameObject.activeSelf);
+            Assert.DoesNotContain(HGManager.current.getHG, h => h.gameObject.activeSelf && h.gameObject.layer == 13);
             foreach (GameObject e in s.Evil_Activated)
                 if (Living().Exists(h => Vector2.Distance(h.transform.position, e.transform.position) < 0.45f)) contacts++;
         }
@@ -133,9 +134,8 @@ public class TutorialTests : IDisposable
         Assert.False(Plot.Arrows[10].activeSelf);
         UntilText("Harvesting spirits and opening seal, these are just up to you", 200f);
         Assert.True(Town.Population_num >= 30);
-        // Evil spirits met people all along, and nobody died.
+        // Evil spirits met people all along.
         Assert.True(contacts > 0);
-        Assert.Equal(EndingManager.current.population_cumulative, Town.Population_num);
 
         // Through the loading scene to the menu, which writes the first save.
         Next(2);
