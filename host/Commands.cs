@@ -1,5 +1,6 @@
 // The host's typed commands: wait, tap, touch, press and show.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using UnityEngine;
@@ -8,6 +9,21 @@ using UnityEngine.UI;
 public static class Commands
 {
     static Vector2[] lastTouch;
+
+    /// <summary>The buttons (or objects) that the scene builders wire to a press, "Type.Method" or "Type.Method arg".</summary>
+    static readonly Dictionary<string, List<UnityEngine.Object>> wiring = new Dictionary<string, List<UnityEngine.Object>>();
+
+    public static void Wire(string press, UnityEngine.Object button)
+    {
+        if (!wiring.TryGetValue(press, out List<UnityEngine.Object> buttons)) wiring[press] = buttons = new List<UnityEngine.Object>();
+        buttons.Add(button);
+    }
+
+    static bool Clickable(UnityEngine.Object button)
+    {
+        GameObject g = button as GameObject ?? ((Component)button).gameObject;
+        return g.activeInHierarchy && !(button is Behaviour b && !b.enabled);
+    }
 
     public static void Run(string line)
     {
@@ -47,9 +63,20 @@ public static class Commands
 
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-    /// <summary>Calls Type.Method on the active component of that type, as a wired button or event trigger does.</summary>
+    /// <summary>Calls Type.Method on the active component of that type, as a wired button or event trigger does;
+    /// a button that is switched off or not shown clicks nothing. An exception is logged and the run goes on.</summary>
     public static void Press(string typeAndMethod, string argument)
     {
+        string press = argument == null ? typeAndMethod : typeAndMethod + " " + argument;
+        if (wiring.TryGetValue(press, out List<UnityEngine.Object> buttons))
+        {
+            buttons.RemoveAll(b => b == null);
+            if (buttons.Count > 0 && !buttons.Exists(Clickable))
+            {
+                Console.WriteLine(press + ": its button is switched off or not shown; nothing is clicked");
+                return;
+            }
+        }
         string[] parts = typeAndMethod.Split('.');
         Type type = typeof(TitleManager).Assembly.GetType(parts[0]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + parts[0])
             ?? typeof(GameObject).Assembly.GetType("UnityEngine.Purchasing." + parts[0]);
@@ -74,7 +101,14 @@ public static class Commands
             return;
         }
         object[] args = count == 0 ? new object[0] : new[] { Convert.ChangeType(argument, method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
-        method.Invoke(target, args);
+        try
+        {
+            method.Invoke(target, args);
+        }
+        catch (TargetInvocationException e)
+        {
+            Console.WriteLine(e.InnerException.GetType().Name + ": " + e.InnerException.Message + Environment.NewLine + e.InnerException.StackTrace);
+        }
     }
 
     /// <summary>Prints each active, enabled Text whose object name holds the word.</summary>

@@ -34,6 +34,10 @@ public static class MainMenuScene
         ui.canvas_hall = Make.Object("canvas_hall", null);
         ui.advice_text = Make.Text("advice_text", ui.canvas_hall.transform);
         ui.advice_text.gameObject.AddComponent<Advice>();
+        // The tip's clip raises Print_advice each time the hall shows.
+        var tip = new RuntimeAnimatorController { name = "advice" };
+        tip.AddEvent(null, 0f, "Print_advice", 0f);
+        ui.advice_text.gameObject.AddComponent<Animator>().runtimeAnimatorController = tip;
         var quit = Make.Object("question_quit", ui.canvas_hall.transform, false);
 
         ui.canvas_option = Make.Object("canvas_option", null, false);
@@ -51,6 +55,7 @@ public static class MainMenuScene
         ui.currentBottle_inside_image = new[] { Make.Image("currentBottle_inside_image", main) };
         ui.question_main = Make.Object("question_main", main, false);
         ui.question_text = Make.Text("question_text", ui.question_main.transform);
+        Commands.Wire("UIManager_MainScene.Execute_question", ui.question_main);
         ui.particle_skill_levelUp = Make.Object("particle_skill_levelUp", main, false);
         ui.particle_achievement_reward = Make.Object("particle_achievement_reward", main, false);
         for (int i = 0; i < 16; i++) ui.panels[i] = Make.Object("panel " + i, main, false);
@@ -59,6 +64,7 @@ public static class MainMenuScene
         ui.soulBall_make_num_text = Make.Text("soulBall_make_num_text", make);
         ui.soulBall_make_arrow = Make.Object("soulBall_make_arrow", make);
         ui.soulBall_make_button = Make.Add<Button>("soulBall_make_button", make);
+        Commands.Wire("UIManager_MainScene.Open_notification_main", ui.soulBall_make_button);
         ui.particle_soulBall_make = new[] { Make.Object("particle_soulBall_make", make, false), Make.Object("particle_soulBall_make", make, false) };
 
         foreach (int amount in new[] { 75, 200, 400, 700 })
@@ -74,6 +80,7 @@ public static class MainMenuScene
         ui.nextBottle_inside = Make.Image("nextBottle_inside", ui.nextBottle.transform);
         ui.nextBottle_max_text = Make.Text("nextBottle_max_text", ui.nextBottle.transform);
         ui.soulBottle_upgrade_button = Make.Add<Button>("soulBottle_upgrade_button", bottle);
+        Commands.Wire("UIManager_MainScene.Open_notification_main", ui.soulBottle_upgrade_button);
         ui.soulBottle_upgrade_price_text = Make.Text("soulBottle_upgrade_price_text", ui.soulBottle_upgrade_button.transform);
         ui.soulBottle_upgrade_arrow = Make.Object("soulBottle_upgrade_arrow", bottle);
         ui.particle_soulBottle_upgrade = new[] { Make.Object("particle_soulBottle_upgrade", bottle, false), Make.Object("particle_soulBottle_upgrade", bottle, false) };
@@ -93,6 +100,7 @@ public static class MainMenuScene
             ui.skill_nextLevel_image[i] = Stars("skill_nextLevel_image " + i, ui.skill_nextLevel[i].transform, 5);
             ui.skill_nextLevel_explain[i] = Make.Text("skill_nextLevel_explain " + i, ui.skill_nextLevel[i].transform);
             ui.skill_levelUp_button[i] = Make.Add<Button>("skill_levelUp_button " + i, panel);
+            Commands.Wire("UIManager_MainScene.Open_notification_main", ui.skill_levelUp_button[i]);
             ui.skill_levelUp_price_text[i] = Make.Text("skill_levelUp_price_text " + i, ui.skill_levelUp_button[i].transform);
             ui.skill_levelUp_arrow[i] = Make.Object("skill_levelUp_arrow " + i, panel);
         }
@@ -108,6 +116,7 @@ public static class MainMenuScene
             ui.progress_text[i] = Make.Text("progress_text " + i, challenges);
             ui.reward_text[i] = Make.Text("reward_text " + i, Make.Object("reward_box " + i, challenges).transform);
             ui.reward[i] = Make.Object("reward " + i, challenges, false);
+            Commands.Wire("UIManager_MainScene.GetReward_challenges " + i, ui.reward[i]);
             ui.reward_button_text[i] = Make.Text("reward_button_text " + i, ui.reward[i].transform);
             ui.StarMother[i] = Stars("StarMother " + i, challenges, 9).transform;
         }
@@ -131,6 +140,7 @@ public static class MainMenuScene
         for (int i = 0; i < 5; i++)
         {
             ui.item_button[i] = Make.Add<Button>("item_button " + i, start);
+            Commands.Wire("UIManager_MainScene.Select_item " + i, ui.item_button[i]);
             ui.item_image[i] = ui.item_button[i].gameObject.AddComponent<Image>();
             ui.item_emphasis[i] = Make.Object("item_emphasis " + i, ui.item_button[i].transform, false);
         }

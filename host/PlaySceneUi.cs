@@ -55,8 +55,10 @@ public static class PlaySceneUi
         Image pause = Make.Image("pause_button", n);
         Make.Image("pause_icon", pause.transform);
         ending.PauseButton = pause.gameObject;
+        Commands.Wire("UIManager_PlayScene.Pause", pause);
         Image skill = Make.Image("skill_button", n);
         ending.SkillButton = skill.gameObject;
+        Commands.Wire("Reaper.Activate", skill);
         reaper.skill_active_image = Make.Image("skill_image", skill.transform);
         reaper.skill_active_coolTome_text = Make.Text("skill_cooltime", skill.transform);
         plot.SkillButton = skill;

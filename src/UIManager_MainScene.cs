@@ -494,6 +494,10 @@ public class UIManager_MainScene : MonoBehaviour
             nextBottle_inside.sprite = soulBottle_inside[currentBottle_level + 1];
             nextBottle_max_text.text = soulBottle_max[currentBottle_level + 1].ToString();
         }
+        for(int i = 0; i < 5; ++i)
+        {
+            Judge_item(i);
+        }
         particle_soulBottle_upgrade[0].SetActive(true);
         particle_soulBottle_upgrade[1].SetActive(true);
     }
@@ -748,6 +752,10 @@ public class UIManager_MainScene : MonoBehaviour
         for (int i = 0; i < 8; ++i)
         {
             Judge_skill_levelUp(i);
+        }
+        for(int i = 0; i < 5; ++i)
+        {
+            Judge_item(i);
         }
         particle_achievement_reward.SetActive(true);
     }

@@ -39,6 +39,13 @@ public class MainMenuTests
         Play.Run("press UIManager_MainScene." + method + (argument == null ? "" : " " + argument));
     }
 
+    /// <summary>The shown panel's button that asks (make, upgrade, level up), then its question's yes.</summary>
+    static void Ask()
+    {
+        Press("Open_notification_main");
+        Press("Execute_question");
+    }
+
     [Fact]
     public void FirstStartWritesTheDefaultsNextStartReadsThemBackAndAForeignTypeIsRefused()
     {
@@ -123,10 +130,29 @@ public class MainMenuTests
         Assert.Equal("Do you want to upgrade soulbottle?", UI.question_text.text);
         Press("Execute_question");
         Assert.Equal(("3000", "9000", "30", "190"), (UI.currentBottle_max_text.text, UI.nextBottle_max_text.text, UI.soulBottle_upgrade_price_text.text, UI.soulBall_currentNum_text.text));
-        for (int i = 0; i < 3; i++) Press("Execute_question");
+        for (int i = 0; i < 3; i++) Ask();
         Assert.Equal(("30000", "0"), (UI.currentBottle_max_text.text, UI.soulBall_currentNum_text.text));
         Assert.False(UI.nextBottle.activeSelf);
         Assert.False(UI.soulBottle_upgrade_button.gameObject.activeSelf);
+        // The hidden button asks nothing.
+        Press("Open_notification_main");
+        Assert.False(UI.question_main.activeSelf);
+    }
+
+    [Fact]
+    public void AnUpgradeThatLeavesTooFewBallsSwitchesOffTheItemsTheyNoLongerPayFor()
+    {
+        Menu(balls: 12);
+        Press("Open_canvas", 2);
+        Press("Open_panel_main", 3);
+        Ask();
+        Assert.Equal("2", UI.soulBall_currentNum_text.text);
+        Press("Back_main");
+        Press("Back_main");
+        Press("Open_canvas", 4);
+        Press("Select_item", 3);
+        Assert.Equal("No item", UI.item_apply_text.text);
+        Assert.False(UI.item_emphasis[3].activeSelf);
     }
 
     [Fact]
@@ -148,7 +174,7 @@ public class MainMenuTests
         Assert.True(UI.skill_nextLevel_image[0].transform.GetChild(2).gameObject.activeSelf);
 
         Press("Open_panel_main", 6);
-        for (int i = 0; i < 3; i++) Press("Execute_question");
+        for (int i = 0; i < 3; i++) Ask();
         Assert.Equal(("0", "Range 6"), (UI.soulBottle_currentStack_text.text, UI.skill_currentLevel_explain[0].text));
         Assert.True(UI.skill_currentLevel_image_levelUp[0].transform.GetChild(4).gameObject.activeSelf);
         Assert.False(UI.skill_nextLevel[0].activeSelf);
@@ -231,9 +257,16 @@ public class MainMenuTests
     }
 
     [Fact]
-    public void EachAdvicePressShowsTheNextTipWrappingAtTheEnd()
+    public void TheHallShowsATipOnEachEntryAndEachAdvicePressTheNextWrappingAtTheEnd()
     {
         Menu();
+        // A tip shows on entering the hall, and the next one each time the hall shows again.
+        string first = UI.advice_text.text;
+        Assert.NotEqual("", first);
+        Press("Open_canvas", 1);
+        Press("Back_option");
+        Play.Run("wait 0.04");
+        Assert.NotEqual(first, UI.advice_text.text);
         UIManager_MainScene.advice_num = 35;
         Play.Run("press Advice.Print_advice");
         Assert.Equal("Golden spirit becomes faster at every spawn, even teleports to escape from the landlord", UI.advice_text.text);
@@ -273,7 +306,7 @@ public class MainMenuTests
         Press("Open_canvas", 2);
         Press("Open_panel_main", 1);
         Press("Change_soulBall_make_num", true);
-        Press("Execute_question");
+        Ask();
         Press("Quit_game");
         Application.quitting -= end;
         Assert.True(ended);
