@@ -78,8 +78,7 @@ public static class Commands
             }
         }
         string[] parts = typeAndMethod.Split('.');
-        Type type = typeof(TitleManager).Assembly.GetType(parts[0]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + parts[0])
-            ?? typeof(GameObject).Assembly.GetType("UnityEngine.Purchasing." + parts[0]);
+        Type type = typeof(TitleManager).Assembly.GetType(parts[0]) ?? typeof(GameObject).Assembly.GetType("UnityEngine.Purchasing." + parts[0]);
         UnityEngine.Object target = type == null ? null : UnityEngine.Object.FindObjectOfType(type);
         if (target == null)
         {

@@ -95,7 +95,6 @@ public static class PlayScenePrefabs
     {
         CircleCollider2D c = g.AddComponent<CircleCollider2D>();
         c.radius = radius;
-        c.isTrigger = true;
         return c;
     }
 

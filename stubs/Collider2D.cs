@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public abstract class Collider2D : Behaviour
     {
-        public bool isTrigger;
-
         internal Vector2 Center { get { return transform.position; } }
 
         internal abstract bool OverlapsCircle(Vector2 center, float radius);

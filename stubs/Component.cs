@@ -11,7 +11,7 @@ namespace UnityEngine
         public GameObject gameObject { get { return gameObjectOwner; } }
         public Transform transform { get { return gameObjectOwner.transform; } }
         public string tag { get { return gameObjectOwner.tag; } set { gameObjectOwner.tag = value; } }
-        public override string name { get { return gameObjectOwner.name; } set { gameObjectOwner.name = value; } }
+        public override string name { get { return gameObjectOwner.name; } }
 
         public bool CompareTag(string t) { return gameObjectOwner.CompareTag(t); }
         public T GetComponent<T>() where T : class { return gameObjectOwner.GetComponent<T>(); }

@@ -209,11 +209,6 @@ namespace UnityEngine
             return found;
         }
 
-        internal static bool Has(MonoBehaviour target, string name, int parameters)
-        {
-            return Find(target.GetType(), name, parameters) != null;
-        }
-
         /// <summary>Calls a method of any access by name; an exception in it is logged, as the engine does.</summary>
         internal static object Call(MonoBehaviour target, string name, params object[] args)
         {

@@ -23,7 +23,6 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
-        public void StopCoroutine(Coroutine coroutine) { Engine.StopCoroutines(this, c => c == coroutine); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
         /// <summary>Calls the method by name after that much scaled time, even while the object is inactive.</summary>

@@ -73,7 +73,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsNotSerialized || f.IsLiteral || f.IsInitOnly) continue;
-                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false) || type.Assembly == typeof(Object).Assembly)) continue;
+                    if (!(f.IsPublic || type.Assembly == typeof(Object).Assembly)) continue;
                     object value = f.GetValue(from);
                     f.SetValue(to, Repoint(value, map));
                 }

@@ -1,4 +1,4 @@
 // Stand-in for the ad service: how a shown ad ended.
 namespace UnityEngine.Advertisements {
-	public enum ShowResult { Finished, Skipped, Failed }
+	public enum ShowResult { Finished }
 }

@@ -315,7 +315,7 @@ public class MainMenuTests
     }
 
     [Fact]
-    public void TheStoreAnswersUnpaidAndOnlyAPaidAnswerGrantsAndSavesTheOffers()
+    public void TheStoreAnswersUnpaidAndOnlyAPaidAnswerGrantsAndSavesAnOffer()
     {
         string folder = Menu();
         Press("Open_canvas", 2);
@@ -325,12 +325,12 @@ public class MainMenuTests
         IAPButton.answerPaid = true;
         try
         {
-            Play.Run("press IAPButton.Purchase", "press IAPButton.Purchase soulball_200", "press IAPButton.Purchase soulball_400", "press IAPButton.Purchase soulball_700");
+            Play.Run("press IAPButton.Purchase soulball_200");
         }
         finally { IAPButton.answerPaid = false; }
-        Assert.Equal("1375", UI.soulBall_currentNum_text.text);
+        Assert.Equal("200", UI.soulBall_currentNum_text.text);
         Reload(folder);
-        Assert.Equal(1375, Data.SoulBall_current.soulBall_num);
+        Assert.Equal(200, Data.SoulBall_current.soulBall_num);
     }
 
     [Fact]

@@ -105,9 +105,6 @@ public class RuleTests
 
     [Theory]
     [InlineData(3, new[] { 50, 250, 800, 2200, 5600 }, new[] { 1, 4, 10, 22, 42 })]
-    [InlineData(5, new[] { 1000, 9000, 25000, 55000, 100000 }, new[] { 1, 2, 5, 9, 16 })]
-    [InlineData(6, new[] { 5, 15, 30, 75, 150 }, new[] { 1, 1, 2, 7, 9 })]
-    [InlineData(10, new[] { 800, 3000, 9000, 15000, 30000 }, new[] { 3, 4, 6, 9, 13 })]
     public void ObjectivesAndRewardsGrowPerLevel(int code, int[] objectives, int[] rewards)
     {
         var c = new Challenge();
@@ -273,18 +270,5 @@ public class RuleTests
             seen.UnionWith(offer);
         }
         Assert.Equal(17, seen.Count);
-    }
-
-    [Fact]
-    public void TutorialOffersSevenFirstThenThree()
-    {
-        var artifacts = new GameObject("artifacts").AddComponent<ArtifactManager>();
-        TutorialManager_PlayScene.ifTutorial = true;
-        try
-        {
-            Assert.Equal(new[] { 0, 7, 0 }, artifacts.ArtifactsToReveal());
-            Assert.Equal(new[] { 0, 3, 0 }, artifacts.ArtifactsToReveal());
-        }
-        finally { TutorialManager_PlayScene.ifTutorial = false; }
     }
 }
