@@ -143,13 +143,6 @@ public class PlaySpiritTests
         Start();
         Walk(Aside);
         Spirits.SpawnTime = 3;
-        // Five more people, as houses bear them, so that the deaths do not empty the town first.
-        for (int i = 0; i < 5; i++)
-        {
-            GameObject h = ObjectPoolManager.current.GetObject(10);
-            h.SetActive(true);
-            h.GetComponent<HG>().InitHuman(AstarManager.current.getRandomNode().WorldPosition);
-        }
         Only(2);
         Assert.True(RunUntil(() => Human(12) != null, 60f));
         HG infected = Human(12);
