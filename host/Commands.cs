@@ -22,7 +22,8 @@ public static class Commands
     static bool Clickable(UnityEngine.Object button)
     {
         GameObject g = button as GameObject ?? ((Component)button).gameObject;
-        return g.activeInHierarchy && !(button is Behaviour b && !b.enabled);
+        Canvas canvas = g.GetComponentInParent<Canvas>();
+        return g.activeInHierarchy && !(button is Behaviour b && !b.enabled) && !(canvas != null && !canvas.enabled) && !(button is Image i && !i.raycastTarget);
     }
 
     public static void Run(string line)

@@ -100,7 +100,9 @@ public static class PlaySceneUi
         ui.spiritMap_width = 600f;
         ui.spiritMap_height = 346f;
         plot.PauseButton = new[] { pause, Make.Image("resume_button", m) };
+        Commands.Wire("UIManager_PlayScene.Restart", plot.PauseButton[1]);
         plot.GiveUp = Make.Image("giveUp_button", m);
+        Commands.Wire("UIManager_PlayScene.End_play", plot.GiveUp);
         labels[3] = Make.Text("label_giveUp", plot.GiveUp.transform);
         labels[4] = Make.Text("label_option", m);
         labels[5] = Make.Text("label_music", m);
@@ -118,6 +120,8 @@ public static class PlaySceneUi
             ui.artifactTexts_explain[i] = Make.Text("artifact_explain" + i, a);
             ui.artifact_select[i] = Make.Object("artifact_select" + i, a, false);
             labels[8 + i] = Make.Text("label_select" + i, ui.artifact_select[i].transform);
+            Commands.Wire("UIManager_PlayScene.Click_artifact " + i, ui.artifact_image[i]);
+            Commands.Wire("UIManager_PlayScene.Select_artifact " + i, ui.artifact_select[i]);
         }
         ui.artifact_icon = Make.Blank<Sprite>(17);
         ui.artifact_icon_gray = Make.Blank<Sprite>(17);
@@ -143,11 +147,15 @@ public static class PlaySceneUi
         ui.ending_goldCatch[0] = Make.Text("ending_goldCatch0", f);
         ui.enidng_question_back = Make.Object("ending_question_back", f);
         labels[19] = Make.Text("label_question_back", ui.enidng_question_back.transform);
+        Commands.Wire("UIManager_PlayScene.Judge_ads", ui.enidng_question_back);
         ui.ending_question_advertisement = Make.Object("ending_question_ads", f, false);
         labels[20] = Make.Text("label_question_ads", ui.ending_question_advertisement.transform);
+        Commands.Wire("AdsManager.ShowRewardedAd", ui.ending_question_advertisement);
+        Commands.Wire("UIManager_PlayScene.GoToMain", ui.ending_question_advertisement);
         ui.ending_goldCatch[1] = Make.Text("ending_goldCatch1", ui.ending_question_advertisement.transform);
         ui.ending_ads_result = Make.Object("ending_ads_result", f, false);
         labels[21] = Make.Text("label_ads_result", ui.ending_ads_result.transform);
+        Commands.Wire("UIManager_PlayScene.GoToMain", ui.ending_ads_result);
         ui.ending_goldCatch[2] = Make.Text("ending_goldCatch2", ui.ending_ads_result.transform);
         ui.texts_needLanguage = labels;
 

@@ -15,7 +15,7 @@ public class PlayEndTests
     static void Start(Action<DataManager_MainScene> save = null)
     {
         Play.StartPlay(save ?? (d => { }));
-        Play.Run("press UIManager_PlayScene.Select_artifact 0", "wait 0.2");
+        Play.Run("press UIManager_PlayScene.Click_artifact 0", "press UIManager_PlayScene.Select_artifact 0", "wait 0.2");
     }
 
     static void RunUntil(Func<bool> done, float seconds)
@@ -108,6 +108,16 @@ public class PlayEndTests
     }
 
     [Fact]
+    public void PauseIsRefusedWhileTheArtifactChoiceHidesItsButtonAndOpensTheMapOnceChosen()
+    {
+        Play.StartPlay();
+        Play.Run("press UIManager_PlayScene.Pause");
+        Assert.False(UI.canvas_spiritMap.enabled);
+        Play.Run("press UIManager_PlayScene.Click_artifact 0", "press UIManager_PlayScene.Select_artifact 0", "press UIManager_PlayScene.Pause");
+        Assert.True(UI.canvas_spiritMap.enabled);
+    }
+
+    [Fact]
     public void PauseMapsTheReaperSpiritsAndGoldenSpiritAndResumeClearsTheMap()
     {
         Start();
@@ -139,7 +149,7 @@ public class PlayEndTests
         Assert.True(End.notend);
         Assert.Same(UI.population_bar_sprite[1], UI.population_bar_image.sprite);
         Assert.Equal((InterfaceManager.current.Population_num - 12) / 20f, UI.population_bar_slider.value, 4);
-        Play.Run("press UIManager_PlayScene.Select_artifact 0", "press UIManager_PlayScene.Pause");
+        Play.Run("press UIManager_PlayScene.Click_artifact 0", "press UIManager_PlayScene.Select_artifact 0", "press UIManager_PlayScene.Pause");
         Assert.Single(UI.spiritMap_bossFace, f => f.activeSelf);
         Assert.False(UI.spiritMap_reaperIcon.activeSelf || UI.spiritMap_goldSpirit.activeSelf);
         Assert.Equal(6, UI.spiritMap_object.transform.childCount);
@@ -226,7 +236,7 @@ public class PlayEndTests
         }
         for (int i = 1; i < 10; i++) MapManager.current.getCracks[i].Open();
         Assert.True(End.final && End.notend);
-        Play.Run("press UIManager_PlayScene.Select_artifact 0", "wait 1");
+        Play.Run("press UIManager_PlayScene.Click_artifact 0", "press UIManager_PlayScene.Select_artifact 0", "wait 1");
         Assert.InRange(Reaper.Consume.radius, 25f, 35f);
         Play.Run("wait 1.2");
         Assert.False(End.notend || Reaper.Consume.enabled || Reaper.Consume.radius < 60f);

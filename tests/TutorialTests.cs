@@ -157,7 +157,7 @@ public class TutorialTests : IDisposable
         Next(5);
         Play.Run("wait 5.2");
         Next();
-        Play.Run("press UIManager_PlayScene.Click_artifact 0", "press UIManager_PlayScene.Select_artifact 0");
+        Play.Run("press UIManager_PlayScene.Click_artifact 1", "press UIManager_PlayScene.Select_artifact 1");
     }
 
     [Fact]
