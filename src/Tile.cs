@@ -4,7 +4,8 @@
  * blocks the tile's middle but leaves the corner node walkable, where people caught inside
  * escape to. The house bears MakeChildCount humans every MakeChildSpan seconds and falls after
  * RuinTime seconds, or sooner when a fire spirit burns it; its two people are then gone from the
- * count. It bears nobody once the play has ended.
+ * count. Each person born or gone is checked against the town's bounds by itself. It bears nobody
+ * once the play has ended. Stop (the tutorial's) stops both its births and its fall.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -17,6 +18,7 @@ public class Tile : MonoBehaviour {
     private List<Point> nodes_walkAble = new List<Point>();
     private Collider2D house;
     private IEnumerator coroutine_MakeHuman;
+    private IEnumerator coroutine_Ruin;
 
     private static int makechildcount = 1;
     private static float makechildspan = 12f;
@@ -70,7 +72,8 @@ public class Tile : MonoBehaviour {
         SpiritManager.current.Tiles_buildingTiles.Add(pointPos);
         InterfaceManager.current.Change_house_num(true);
         StartMakingHuman();
-        StartCoroutine(Ruin_afterTime());
+        coroutine_Ruin = Ruin_afterTime();
+        StartCoroutine(coroutine_Ruin);
     }
 
     public void StartMakingHuman()
@@ -91,8 +94,8 @@ public class Tile : MonoBehaviour {
                 GameObject human = ObjectPoolManager.current.GetObject(10);
                 human.SetActive(true);
                 human.GetComponent<HG>().InitHuman(transform.position);
+                EndingManager.current.CheckEnding_PeopleBorn();
             }
-            EndingManager.current.CheckEnding_PeopleBorn();
         }
     }
 
@@ -101,6 +104,10 @@ public class Tile : MonoBehaviour {
         if (coroutine_MakeHuman != null)
         {
             StopCoroutine(coroutine_MakeHuman);
+        }
+        if (coroutine_Ruin != null)
+        {
+            StopCoroutine(coroutine_Ruin);
         }
     }
 
@@ -128,6 +135,7 @@ public class Tile : MonoBehaviour {
         SpiritManager.current.Tiles_buildingTiles.Remove(pointPos);
         InterfaceManager.current.Change_house_num(false);
         InterfaceManager.current.De_male_num();
+        EndingManager.current.CheckEnding_PeopleDie();
         InterfaceManager.current.De_female_num();
         EndingManager.current.CheckEnding_PeopleDie();
     }

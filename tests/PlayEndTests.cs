@@ -214,6 +214,13 @@ public class PlayEndTests
         RunUntil(() => InterfaceManager.current.Population_num >= 17, 120f);
         Assert.True(UI.population_upperLimit_warn.GetBool("warning") && UI.warning_aud.isPlaying);
         Assert.Contains("The town has been overcrowded.\nOpen another seal to expand", Messages());
+        // A fallen house takes the count from the warning's 17 to 15 one person at a time, so the warning goes off.
+        foreach (HG h in HGManager.current.getHG.FindAll(h => h.gameObject.activeInHierarchy && (h.gameObject.layer == 8 || h.gameObject.layer == 9)))
+        {
+            if (InterfaceManager.current.Population_num > 17) h.Die();
+        }
+        Array.Find(MapManager.current.tiles, t => t.Type == (int)TILETYPE.BUILDING).Fire();
+        Assert.False(UI.population_upperLimit_warn.GetBool("warning"));
         RunUntil(() => !End.notend, 120f);
         Assert.Contains("The population has exceeded the limit.\nNow disaster begins", Messages());
         Assert.False(End.PauseButton.activeSelf || End.SkillButton.activeSelf || End.ReaperSlow.activeSelf || UI.warning_aud.enabled);

@@ -117,6 +117,10 @@ public class TutorialTests : IDisposable
         Next(3);
         Assert.Equal(new[] { false, false, false, true }, Array.ConvertAll(Seals[..4], c => c.OpenAble));
         Assert.True(Plot.Arrows[8].activeSelf);
+        // The tutorial has stopped its houses: they stand past RuinTime with their people counted.
+        int houses = Town.House_num, people = Town.Population_num;
+        UntilText(Tutorial.UI_Tutorial_Text.text, 51f);
+        Assert.True(houses > 0 && Town.House_num >= houses && Town.Population_num >= people);
         Play.Run("tap 119 501", "wait 3", "tap 119 501");
         UntilText("After opening, you have to choose another artifact", 9f);
         Assert.Equal(2, MapManager.current.Society_level);
