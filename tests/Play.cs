@@ -1,5 +1,6 @@
 // Starts a scene for a test as the host does, with a fresh save folder and a fixed seed.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -45,6 +46,12 @@ public static class Play
         float unit = 2f * cam.orthographicSize / cam.pixelHeight;
         Vector3 d = world - cam.transform.position;
         return FormattableString.Invariant($"tap {360f + d.x / unit} {640f + d.y / unit}");
+    }
+
+    /// <summary>The living people: men (layer 8) and women (layer 9) on active objects.</summary>
+    public static List<HG> Living()
+    {
+        return HGManager.current.getHG.FindAll(h => h.gameObject.activeInHierarchy && (h.gameObject.layer == 8 || h.gameObject.layer == 9));
     }
 
     public static void Run(params string[] commands)

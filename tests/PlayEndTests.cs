@@ -193,7 +193,7 @@ public class PlayEndTests
         Tile house = Array.Find(MapManager.current.tiles, t => t.Type == (int)TILETYPE.BUILDING);
         house.Stop();
         // The living die down to one over the level-1 floor of 7, the house's two still counted.
-        foreach (HG h in HGManager.current.getHG.FindAll(h => h.gameObject.activeInHierarchy && (h.gameObject.layer == 8 || h.gameObject.layer == 9)))
+        foreach (HG h in Play.Living())
         {
             if (town.Population_num > 8) h.Die();
         }
@@ -215,7 +215,7 @@ public class PlayEndTests
         Assert.True(UI.population_upperLimit_warn.GetBool("warning") && UI.warning_aud.isPlaying);
         Assert.Contains("The town has been overcrowded.\nOpen another seal to expand", Messages());
         // A fallen house takes the count from the warning's 17 to 15 one person at a time, so the warning goes off.
-        foreach (HG h in HGManager.current.getHG.FindAll(h => h.gameObject.activeInHierarchy && (h.gameObject.layer == 8 || h.gameObject.layer == 9)))
+        foreach (HG h in Play.Living())
         {
             if (InterfaceManager.current.Population_num > 17) h.Die();
         }

@@ -46,11 +46,6 @@ public class PlaySceneTests
         return new Point(n.gridX / 5, n.gridY / 5);
     }
 
-    static List<HG> Living()
-    {
-        return HGManager.current.getHG.FindAll(h => h.gameObject.activeInHierarchy && (h.gameObject.layer == 8 || h.gameObject.layer == 9));
-    }
-
     [Fact]
     public void PlayStartBringsTheSaveInAndOpensTheFirstSealWithItsTownsfolkAndArtifacts()
     {
@@ -82,8 +77,8 @@ public class PlaySceneTests
         Assert.True(Map.getCracks[0].Opened);
 
         Assert.Equal(("5", "5", "10"), (UI.male_text.text, UI.female_text.text, UI.population_currentNum.text));
-        Assert.Equal(10, Living().Count);
-        Assert.All(Living(), h => Assert.Contains(TileOf(h.transform.position), Map.Tiles_moveAble));
+        Assert.Equal(10, Play.Living().Count);
+        Assert.All(Play.Living(), h => Assert.Contains(TileOf(h.transform.position), Map.Tiles_moveAble));
         Assert.Equal(10, Map.Tiles_moveAble.Count);
 
         Assert.True(UI.canvas_artifact.activeSelf);
@@ -144,13 +139,13 @@ public class PlaySceneTests
     {
         Start();
         Choose(0);
-        var before = Living().ConvertAll(h => h.transform.position);
+        var before = Play.Living().ConvertAll(h => h.transform.position);
         for (int i = 0; i < 20; i++)
         {
             Play.Run("wait 0.5");
-            Assert.All(Living(), h => Assert.Contains(TileOf(h.transform.position), Map.Tiles_moveAble));
+            Assert.All(Play.Living(), h => Assert.Contains(TileOf(h.transform.position), Map.Tiles_moveAble));
         }
-        Assert.True(before.FindAll(p => Living().Exists(h => h.transform.position == p)).Count < 3);
+        Assert.True(before.FindAll(p => Play.Living().Exists(h => h.transform.position == p)).Count < 3);
         Node[,] grid = AstarManager.current.Grid;
         Assert.True(grid[10, 20].walkable);
         Assert.False(grid[12, 17].walkable || grid[37, 22].walkable || grid[7, 12].walkable);
@@ -181,7 +176,7 @@ public class PlaySceneTests
         int born = EndingManager.current.population_cumulative;
         RunUntil(() => EndingManager.current.population_cumulative > born, 12.1f);
         Assert.InRange(Time.time - built, 11.9f, 12.1f);
-        HG child = Living().Find(h => Vector2.Distance(h.transform.position, house.transform.position) < 0.1f);
+        HG child = Play.Living().Find(h => Vector2.Distance(h.transform.position, house.transform.position) < 0.1f);
         Play.Run("wait 3");
         Assert.True(Vector2.Distance(child.transform.position, house.transform.position) > 1f);
 

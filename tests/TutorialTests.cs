@@ -1,7 +1,6 @@
 // The tutorial (the play scene with TutorialManager_PlayScene.ifTutorial): a new player's whole run from the
 // title through TutorialPlot_PlayScene's steps 0 to 38 to the menu, and the tutorial's rules it rests on.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
@@ -27,11 +26,6 @@ public class TutorialTests : IDisposable
         for (int i = 0; i < times; i++) Play.Run("wait 1.01", "tap 360 640");
     }
 
-    static List<HG> Living()
-    {
-        return HGManager.current.getHG.FindAll(h => h.gameObject.activeInHierarchy && (h.gameObject.layer == 8 || h.gameObject.layer == 9));
-    }
-
     /// <summary>Plays frame by frame until the next text shows, and checks on each frame that only evil
     /// spirits are out, no boss, no golden spirit and no ghost (nobody dies); it counts the frames an evil spirit touches someone.</summary>
     void UntilText(string text, float seconds)
@@ -48,7 +42,7 @@ public class TutorialTests : IDisposable
             Assert.False(Spirit_Gold.current.gameObject.activeSelf);
             Assert.DoesNotContain(HGManager.current.getHG, h => h.gameObject.activeSelf && h.gameObject.layer == 13);
             foreach (GameObject e in s.Evil_Activated)
-                if (Living().Exists(h => Vector2.Distance(h.transform.position, e.transform.position) < 0.45f)) contacts++;
+                if (Play.Living().Exists(h => Vector2.Distance(h.transform.position, e.transform.position) < 0.45f)) contacts++;
         }
         Assert.Equal(text, Tutorial.UI_Tutorial_Text.text);
     }
@@ -170,7 +164,7 @@ public class TutorialTests : IDisposable
         FirstSealOpen();
         for (int i = 0; i < 5; i++)
         {
-            HG man = Living().Find(h => h.gameObject.layer == 8), woman = Living().Find(h => h.gameObject.layer == 9);
+            HG man = Play.Living().Find(h => h.gameObject.layer == 8), woman = Play.Living().Find(h => h.gameObject.layer == 9);
             if (man == null || woman == null) break;
             man.transform.position = woman.transform.position;
             Play.Run("wait 0.04");
