@@ -25,7 +25,7 @@ public abstract class Boss : MonoBehaviour {
 			ang -= 360;
 		ang /= 22.5f;
 		ang = Mathf.Round(ang);
-		if(ang > 15) ang = 15;
+		if(ang > 15) ang = 0;
 		rend.sprite = rotates[(int)ang];
 	}
 

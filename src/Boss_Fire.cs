@@ -38,6 +38,7 @@ public class Boss_Fire : Boss
 		Color color = rend.color;
 		color.a = 1f;
 		rend.color = color;
+		ResetTimer();
 		setStatus(level);
 	}
 
@@ -122,7 +123,6 @@ public class Boss_Fire : Boss
 		base.transform.position = MapManager.current.getCracks[MapManager.current.Cracks_opened[index]].transform.position;
 		ResetTimer();
 		StartCoroutine(Cloak());
-		Invoke("Move", 0.1f);
 	}
 
 	private Vector3 getEscapeDestination(Vector3 reaperpos)
@@ -157,6 +157,7 @@ public class Boss_Fire : Boss
 				rend.color = c2;
 				yield return null;
 			}
+			Move();
 			yield break;
 		}
 		while (value > 0f)

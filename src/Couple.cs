@@ -108,6 +108,11 @@ public class Couple : MonoBehaviour
 			}
 			else
 			{
+				if (whereToSettle != null)
+				{
+					MapManager.current.Tiles_settleAble.Add(whereToSettle.PointPos);
+					whereToSettle = null;
+				}
 				DecideArea_ToSettle();
 			}
 		}
@@ -204,6 +209,10 @@ public class Couple : MonoBehaviour
 	{
 		wife.BecomeSolo();
 		husband.BecomeSolo();
+		if (whereToSettle != null)
+		{
+			MapManager.current.Tiles_settleAble.Add(whereToSettle.PointPos);
+		}
 		husband.transform.parent = null;
 		wife.transform.parent = null;
 		husband = null;

@@ -156,6 +156,7 @@ public class Crack : MonoBehaviour {
     private void OnTriggerExit2D(Collider2D col)
     {
         if(col.gameObject.layer == 22 && opening){
+            opening = false;
             StopCoroutine(coroutine_OpeningOnProcess);
             aud.Stop();
             UIManager_PlayScene.current.Finish_crack_opening();
@@ -176,6 +177,7 @@ public class Crack : MonoBehaviour {
         while(timer>0)
         {
             if(!EndingManager.current.notend){
+                opening = false;
                 UIManager_PlayScene.current.Finish_crack_opening();
                 yield break;
             }
@@ -185,6 +187,7 @@ public class Crack : MonoBehaviour {
             UIManager_PlayScene.current.Synchronize_crack_opening(ratio);
             yield return null;
         }
+        opening = false;
         UIManager_PlayScene.current.Finish_crack_opening();
         Open();
     }

@@ -58,7 +58,7 @@ public class DataManager_MainScene : MonoBehaviour
             BinaryFormatter bf 
                     = new BinaryFormatter();
             bf.Binder = new SaveDataBinder();
-            FileStream file = File.Open(Application.persistentDataPath
+            using FileStream file = File.Open(Application.persistentDataPath
                             + "/data.dat", FileMode.Open);
             SaveData data = (SaveData)bf.Deserialize(file);
             soulBottle_current = data.soulBottle_saveData;        

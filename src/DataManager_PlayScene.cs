@@ -32,7 +32,7 @@ public class DataManager_PlayScene : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/data.dat"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/data.dat", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/data.dat", FileMode.Open);
             SaveData temp = (SaveData)bf.Deserialize(file);
             
             SoulBottle bottle = temp.soulBottle_saveData;
@@ -69,7 +69,7 @@ public class DataManager_PlayScene : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/data.dat"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/data.dat", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/data.dat", FileMode.Open);
             SaveData temp = (SaveData)bf.Deserialize(file);
             this.soulBottle_current = temp.soulBottle_saveData;
             this.soulBall_current = temp.soulBall_saveData;

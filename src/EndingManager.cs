@@ -86,7 +86,7 @@ public class EndingManager : MonoBehaviour
 
     public void CheckEnding_PeopleDie()
     {
-        if(Check.Out_LowerBound(MapManager.current.Society_level) && !reallyEnd){
+        if(Check.Out_LowerBound(MapManager.current.Society_level) && !reallyEnd && !final){
             if(MapManager.current.Society_level>=MapManager.current.Society_level_levelLimit)
             {
                 final = true;

@@ -150,6 +150,7 @@ public class HG : MonoBehaviour {
 
 	public void SetTarget (Vector3 destination) {
 		astar.currentNode = AstarManager.current.NodeFromWorldPoint (this.transform.position);
+		astar.targetNode = AstarManager.current.NodeFromWorldPoint (destination);
 		PathRequestManager.RequestPath (astar.currentNode.WorldPosition, destination, OnPathFound);
 	}
 	
@@ -194,6 +195,7 @@ public class HG : MonoBehaviour {
 		
 		setAnimState (0);
 
+		astar.targetIndex = 0;
 		Vector3 currentWaypoint = astar.path [0];
 		float angle = AstarManager.current.getRotateAngle (transform.position, currentWaypoint);
 		Rotate (angle);

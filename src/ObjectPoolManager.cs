@@ -34,6 +34,7 @@ public class ObjectPoolManager : MonoBehaviour {
             current = this;
         } else {
             Destroy(gameObject);
+            return;
         }
 
         // The containers must exist before the buffering loop below, because PoolObject finds them

@@ -46,7 +46,7 @@ public abstract class Spirit : MonoBehaviour {
 	}
 	/// <summary>
 	/// Picks one of 16 sprites, one per 22.5 degrees: 100 degrees gives 4.44, rounded to 4; 350
-	/// gives 15.56, rounded to 16 and clamped to 15.
+	/// gives 15.56, rounded to 16, which is 360 degrees and so sprite 0.
 	/// </summary>
 	protected void Rotate(Vector3 fro, Vector3 to) {
 		float ang = ReaperManager.current.CalculateAngle(fro, to);
@@ -54,7 +54,7 @@ public abstract class Spirit : MonoBehaviour {
 			ang -= 360;
 		ang /= 22.5f;
 		ang = Mathf.Round(ang);
-		if(ang > 15) ang = 15;
+		if(ang > 15) ang = 0;
 		rend.sprite = rotates[(int)ang];
 	}
 }

@@ -28,6 +28,7 @@ public class Spirit_Plague : Spirit {
 		SoundManager.current.Sound_efx_inGame_play(ReaperManager.current.getReaper.aud, 9);
 		for(int i=0; i<plague_infestedHuman.Count; i++)
 			HGManager.current.getHG[plague_infestedHuman[i]].IfInfected = false;
+		plague_infestedHuman.Clear();
 
 		GameObject effect = EffectManager.current.GetObject(3);
 		effect.SetActive(true);

@@ -1,7 +1,7 @@
 /*
  * Water spirits always head for a random lake from SpiritManager.lakes_lake, settle next to it and
  * call AddSpirit; unlike the other spirits they never schedule another task, so they stay until
- * collected, when RemoveSpirit is called on the same lake.
+ * collected, when RemoveSpirit is called on the same lake if it got there.
  */
 using UnityEngine;
 using System.Collections;
@@ -11,6 +11,10 @@ public class Spirit_Water : Spirit {
 	/// Index of the chosen lake, kept so Deactivate can find it again.
 	/// </summary>
 	int water_lakeNum;
+	/// <summary>
+	/// Whether it has reached that lake and called AddSpirit there.
+	/// </summary>
+	bool water_arrived;
 	void Awake() {
 		rend = GetComponent<SpriteRenderer>();
 		aud = GetComponent<AudioSource>();
@@ -20,6 +24,7 @@ public class Spirit_Water : Spirit {
 		return true;
 	}
 	public override void DecideTarget() {
+		water_arrived = false;
 		water_lakeNum = Random.Range(0, SpiritManager.current.lakes_lake.Length);
 		Lake decide = SpiritManager.current.lakes_lake[water_lakeNum];
 		StartCoroutine(Move(decide));
@@ -39,11 +44,12 @@ public class Spirit_Water : Spirit {
 			else break;
 		}
 		lake_target.AddSpirit();
+		water_arrived = true;
 	}
 
 	public override void Deactivate() {
 		SoundManager.current.Sound_efx_inGame_play(ReaperManager.current.getReaper.aud, 9);
-		SpiritManager.current.lakes_lake[water_lakeNum].RemoveSpirit();
+		if(water_arrived) SpiritManager.current.lakes_lake[water_lakeNum].RemoveSpirit();
 
 		GameObject effect = EffectManager.current.GetObject(3);
 		effect.SetActive(true);

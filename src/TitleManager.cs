@@ -21,7 +21,7 @@ public class TitleManager : MonoBehaviour {
         if (File.Exists(Application.persistentDataPath + "/data.dat"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/data.dat", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/data.dat", FileMode.Open);
             
             SaveData temp = (SaveData)bf.Deserialize(file);
             LanguageManager.languagecode = temp.languageCode;

@@ -68,7 +68,7 @@ public class UIManager_MainScene : MonoBehaviour
     public Text soulBottle_upgrade_price_text;
     public Image item_apply_icon;
     public Text item_apply_text;
-    private int currentSkill;
+    private int currentSkill = -1;
     public Image skill_apply_icon;
     public Text skill_apply_text;
     
@@ -401,6 +401,7 @@ public class UIManager_MainScene : MonoBehaviour
         SoundManager.current.Sound_efx_ui_play(2);
         soulBottle_currentStack -= soulBall_make_num * soulBall_make_price;
         soulBottle_currentStack_text.text = soulBottle_currentStack.ToString();
+        Change_currentBottle_image();
         soulBall_currentNum += soulBall_make_num;
         soulBall_currentNum_text.text = soulBall_currentNum.ToString();
         //Make 퀘스트
@@ -540,6 +541,7 @@ public class UIManager_MainScene : MonoBehaviour
         int nowPrice = skill_levelUp_price[num, currentlevel];
         soulBottle_currentStack -= nowPrice;
         soulBottle_currentStack_text.text = soulBottle_currentStack.ToString();
+        Change_currentBottle_image();
         skill_currentLevel[num]++;
         //Skill 퀘스트
         DataManager_MainScene.current.Challenge_current.JudgeClear(13, getSkillMinValue(), -1);
@@ -588,6 +590,8 @@ public class UIManager_MainScene : MonoBehaviour
         {
             item_button[num].enabled = false;
             item_image[num].sprite = item_icon_gray[num];
+            if (num == currentItem)
+                Deselect_item();
         }
         else
         {

@@ -143,6 +143,9 @@ public class MainMenuTests
     public void AnUpgradeThatLeavesTooFewBallsSwitchesOffTheItemsTheyNoLongerPayFor()
     {
         Menu(balls: 12);
+        Press("Open_canvas", 4);
+        Press("Select_item", 3);
+        Press("Back_start");
         Press("Open_canvas", 2);
         Press("Open_panel_main", 3);
         Ask();
@@ -150,9 +153,13 @@ public class MainMenuTests
         Press("Back_main");
         Press("Back_main");
         Press("Open_canvas", 4);
+        // The item chosen before the upgrade is let go, and can't be chosen again.
+        Assert.Equal("No item", UI.item_apply_text.text);
         Press("Select_item", 3);
         Assert.Equal("No item", UI.item_apply_text.text);
         Assert.False(UI.item_emphasis[3].activeSelf);
+        Press("Go_toPlay");
+        Assert.Equal((2, 5), (Data.SoulBall_current.soulBall_num, Data.Inventory_current.nowAppliedItem));
     }
 
     [Fact]

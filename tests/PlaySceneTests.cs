@@ -85,6 +85,13 @@ public class PlaySceneTests
         Assert.False(UI.canvas_normal.enabled);
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(3, new HashSet<string>(Array.ConvertAll(UI.artifactTexts_title, t => t.text)).Count);
+
+        // A second pool manager goes at once and leaves the first one's people and bosses as they are.
+        int people = HGManager.current.getHG.Count;
+        Boss_Fire fire = BossManager.current.boss_fire;
+        UnityEngine.Object.Instantiate(ObjectPoolManager.current.gameObject);
+        Assert.Equal(people, HGManager.current.getHG.Count);
+        Assert.Same(fire, BossManager.current.boss_fire);
     }
 
     [Fact]
@@ -147,6 +154,24 @@ public class PlaySceneTests
         }
         Assert.True(before.FindAll(p => Play.Living().Exists(h => h.transform.position == p)).Count < 3);
         Node[,] grid = AstarManager.current.Grid;
+        // One sent two steps away mid-walk follows the new path from its first waypoint and stops at its end.
+        HGManager.current.CoupleProb = 0;
+        Func<HG, int> state = h => h.GetComponent<Animator>().GetInteger("state");
+        var walking = Play.Living().FindAll(h => state(h) == 0);
+        for (int i = 0; i < 20; i++)
+        {
+            Play.Run("wait 0.0334");
+            walking.RemoveAll(h => state(h) != 0);
+        }
+        HG walker = walking[0];
+        Node at = AstarManager.current.NodeFromWorldPoint(walker.transform.position);
+        Func<int, Node> ahead = s => grid[Mathf.Clamp(at.gridX + s, 0, grid.GetLength(0) - 1), at.gridY];
+        int way = ahead(1).walkable && ahead(2).walkable ? 1 : -1;
+        Node to = ahead(2 * way);
+        Assert.True(ahead(way).walkable && to.walkable);
+        walker.SetTarget(to.WorldPosition);
+        RunUntil(() => state(walker) == 1, 5f);
+        Assert.True(to.WorldPosition == walker.transform.position);
         Assert.True(grid[10, 20].walkable);
         Assert.False(grid[12, 17].walkable || grid[37, 22].walkable || grid[7, 12].walkable);
 

@@ -146,9 +146,15 @@ public class PlaySpiritTests
         Only(2);
         Assert.True(RunUntil(() => Human(12) != null, 60f));
         HG infected = Human(12);
-        Assert.True(Catch(Spirits.Plague_Activated.Find(p => Vector2.Distance(p.transform.position, infected.transform.position) < 0.5f).transform));
+        GameObject carrier = Spirits.Plague_Activated.Find(p => Vector2.Distance(p.transform.position, infected.transform.position) < 0.5f);
+        Assert.True(Catch(carrier.transform));
         Assert.True(RunUntil(() => infected.gameObject.layer != 12, 1.1f));
         Assert.Contains(infected.gameObject.layer, new[] { 8, 9, 11 });
+        // Out of the pool again and caught before it infects anyone, it cures none of those it infected before.
+        infected.MakePlagued();
+        carrier.SetActive(true);
+        Assert.True(Catch(carrier.transform));
+        Assert.False(RunUntil(() => infected.gameObject.layer != 12, 1.1f));
 
         Spirits.SpawnTime = 300;
         Walk(Aside);
@@ -194,10 +200,15 @@ public class PlaySpiritTests
     public void TheConsumeCircleTakesSpiritsAndGhostsIntoThePoolForSoulsUpToTheBottlesMax()
     {
         Start(d => (d.SoulBottle_current.soulBottle_stack, d.SoulBottle_current.soulBottle_max) = (98, 100));
+        // A water spirit taken before it reaches its lake leaves the haunted lakes haunted.
+        Only(1);
+        foreach (Lake lake in Spirits.lakes_lake) lake.AddSpirit();
         Walk(Seal(0));
         Assert.True(RunUntil(() => EndingManager.current.soul_eat == 1, 16f));
         Assert.Contains(Souls, new[] { 99, 100 });
         Assert.True(Array.TrueForAll(new[] { 2, 3, 4, 5 }, i => ObjectPoolManager.current.transform.GetChild(i).childCount == 4));
+        Assert.True(Array.TrueForAll(Spirits.lakes_lake, lake => lake.gameObject.layer == 0));
+        foreach (Lake lake in Spirits.lakes_lake) lake.RemoveSpirit();
 
         Walk(Aside);
         Spirits.SpawnTime = 3;
