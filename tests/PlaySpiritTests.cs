@@ -354,6 +354,8 @@ public class PlaySpiritTests
         float caught = Time.time;
         Assert.Equal((souls + 10, 1), (Souls, EndingManager.current.gold_catch));
         Assert.True(Shown(13));
+        // No new couples, so that the town neither overflows nor dies out while the spirit is away.
+        Town.CoupleProb = 0;
         Walk(Seal(0));
         Assert.True(RunUntil(() => gold.gameObject.activeSelf, 61f));
         Assert.InRange(Time.time - caught, 59.9f, 60.1f);
