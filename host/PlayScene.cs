@@ -12,7 +12,7 @@ public static class PlayScene
     /// <summary>The water tiles of lakes 0 to 4, as MapManager and Lake lay them.</summary>
     static readonly int[][] lakeTiles = { new[] { 1, 2, 2, 2 }, new[] { 2, 8 }, new[] { 5, 1 }, new[] { 5, 6 }, new[] { 8, 9, 9, 9 } };
 
-    const int HouseLayer = 27, FogLayer = 28, LakeLayer = 24, ReaperLayer = 22;
+    const int HouseLayer = 27, FogLayer = 28;
 
     /// <summary>Where path node (i, j) lies, with AstarManager at the origin (tile size 0.5, angle 30).</summary>
     public static Vector3 Node(float i, float j)
@@ -114,7 +114,7 @@ public static class PlayScene
             fog.AddComponent<SpriteRenderer>();
 
             GameObject seal = Make.Object("seal " + i, map.transform);
-            seal.layer = 23;
+            seal.layer = (int)LAYERS.CRACK;
             seal.transform.position = TileCentre(x, y);
             PlayScenePrefabs.Circle(seal, 0.4f).enabled = false;
             seal.AddComponent<AudioSource>();
@@ -129,7 +129,7 @@ public static class PlayScene
         {
             int[] t = lakeTiles[i];
             GameObject lake = Make.Object("lake " + i, map.transform);
-            lake.layer = LakeLayer;
+            lake.layer = (int)LAYERS.LAKE;
             lake.transform.position = (TileCentre(t[0], t[1]) + TileCentre(t[t.Length - 2], t[t.Length - 1])) * 0.5f;
             PlayScenePrefabs.Circle(lake, t.Length == 2 ? 0.6f : 0.9f);
             spirits.lakes_lake[i] = lake.AddComponent<Lake>();
@@ -137,16 +137,16 @@ public static class PlayScene
         }
 
         AstarManager astar = Make.Add<AstarManager>("Astar", null);
-        astar.unwalkableMask = (1 << LakeLayer) | (1 << HouseLayer) | (1 << FogLayer);
+        astar.unwalkableMask = (1 << (int)LAYERS.LAKE) | (1 << HouseLayer) | (1 << FogLayer);
         return map;
     }
 
-    /// <summary>The reaper on layer 22 in the first area, with its consume, slow and block circles as children
+    /// <summary>The reaper on its layer in the first area, with its consume, slow and block circles as children
     /// on the default layer, so that only its body opens seals and meets what looks for the reaper.</summary>
     static Reaper Reaper(EndingManager ending)
     {
         GameObject g = Make.Object("Reaper", null);
-        g.layer = ReaperLayer;
+        g.layer = (int)LAYERS.REAPER;
         g.transform.position = TileCentre(2, 4);
         g.AddComponent<Rigidbody2D>();
         g.AddComponent<Animator>();
@@ -173,11 +173,11 @@ public static class PlayScene
         return reaper;
     }
 
-    /// <summary>The golden spirit on layer 26, active until its Awake hides it; child 1 holds its detection circle.</summary>
+    /// <summary>The golden spirit on its layer, active until its Awake hides it; child 1 holds its detection circle.</summary>
     static void GoldenSpirit()
     {
         GameObject g = Make.Object("Spirit_Gold", null);
-        g.layer = 26;
+        g.layer = (int)LAYERS.SPIRIT_GOLD;
         g.AddComponent<Animator>();
         g.AddComponent<SpriteRenderer>();
         g.AddComponent<Rigidbody2D>();

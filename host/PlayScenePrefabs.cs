@@ -39,31 +39,31 @@ public static class PlayScenePrefabs
     /// <summary>The pool's prefabs on the layers its switch reads, with small buffers (the pool grows).</summary>
     public static void Pool(ObjectPoolManager pool)
     {
-        GameObject human = Prefab("human", 10, 0.2f);
+        GameObject human = Prefab("human", (int)LAYERS.HUMAN, 0.2f);
         human.AddComponent<Animator>();
         human.AddComponent<HG>();
         Make.Object("shadow", human.transform);
 
-        GameObject couple = Prefab("couple", 11, 0f);
+        GameObject couple = Prefab("couple", (int)LAYERS.COUPLE, 0f);
         couple.AddComponent<Couple>().coupleRadius = 0.15f;
 
-        GameObject evil = Prefab("boss_evil", 18, 0.4f);
+        GameObject evil = Prefab("boss_evil", (int)LAYERS.BOSS_EVIL, 0.4f);
         evil.AddComponent<Animator>();
         Boss_Evil bossEvil = Rotating<Boss_Evil>(evil);
         bossEvil.AnimController = new RuntimeAnimatorController { name = "boss_evil" };
-        GameObject fire = Prefab("boss_fire", 19, 0.4f);
+        GameObject fire = Prefab("boss_fire", (int)LAYERS.BOSS_FIRE, 0.4f);
         Rotating<Boss_Fire>(fire);
         Circle(Make.Object("detection", fire.transform), 2f).gameObject.AddComponent<Boss_Fire_Detection>();
-        GameObject plague = Prefab("boss_plague", 20, 0.4f);
+        GameObject plague = Prefab("boss_plague", (int)LAYERS.BOSS_PLAGUE, 0.4f);
         Rotating<Boss_Plague>(plague);
-        GameObject water = Prefab("boss_water", 21, 0.4f);
+        GameObject water = Prefab("boss_water", (int)LAYERS.BOSS_WATER, 0.4f);
         Rotating<Boss_Water>(water);
         GameObject lantern = Make.Object("lantern", water.transform);
         lantern.transform.localPosition = new Vector3(1f, 0f, 0f);
         Circle(lantern, 0.3f).gameObject.AddComponent<Boss_Water_Lanton>();
 
         GameObject icon = Make.Object("spirit_icon", null, false);
-        icon.layer = 25;
+        icon.layer = (int)LAYERS.SPIRITMAPOBJECT;
         icon.AddComponent<Image>();
         SpiritMapObject mapObject = icon.AddComponent<SpiritMapObject>();
         mapObject.spiritImages_evil = Make.Blank<Sprite>(2);
@@ -74,8 +74,8 @@ public static class PlayScenePrefabs
         pool.prefabs = new[]
         {
             human, couple,
-            Spirit<Spirit_Evil>("spirit_evil", 14), Spirit<Spirit_Fire>("spirit_fire", 15),
-            Spirit<Spirit_Plague>("spirit_plague", 16), Spirit<Spirit_Water>("spirit_water", 17),
+            Spirit<Spirit_Evil>("spirit_evil", (int)LAYERS.SPIRIT_EVIL), Spirit<Spirit_Fire>("spirit_fire", (int)LAYERS.SPIRIT_FIRE),
+            Spirit<Spirit_Plague>("spirit_plague", (int)LAYERS.SPIRIT_PLAGUE), Spirit<Spirit_Water>("spirit_water", (int)LAYERS.SPIRIT_WATER),
             evil, fire, plague, water, icon
         };
         pool.amountToBuffer = new[] { 20, 4, 4, 4, 4, 4, 1, 1, 1, 1, 8 };

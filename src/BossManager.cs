@@ -64,17 +64,17 @@ public class BossManager : MonoBehaviour {
             return;
         }
         boss_type = decide_whichBoss();
-        int layer = 19, level = boss_fire_level;
+        int layer = (int)LAYERS.BOSS_FIRE, level = boss_fire_level;
         switch (boss_type)
         {
             case 1:
-                layer = 21; level = boss_water_level;
+                layer = (int)LAYERS.BOSS_WATER; level = boss_water_level;
                 break;
             case 2:
-                layer = 20; level = boss_plague_level;
+                layer = (int)LAYERS.BOSS_PLAGUE; level = boss_plague_level;
                 break;
             case 3:
-                layer = 18; level = boss_evil_level;
+                layer = (int)LAYERS.BOSS_EVIL; level = boss_evil_level;
                 break;
         }
         GameObject boss = ObjectPoolManager.current.GetObject(layer);

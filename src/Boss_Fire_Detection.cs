@@ -22,7 +22,7 @@ public class Boss_Fire_Detection : MonoBehaviour
 
 	private void OnTriggerEnter2D(Collider2D col)
 	{
-		if (col.gameObject.layer == 22)
+		if (col.gameObject.layer == (int)LAYERS.REAPER)
 		{
 			BossManager.current.boss_fire.Detected = true;
 			BossManager.current.boss_fire.Move();
@@ -31,7 +31,7 @@ public class Boss_Fire_Detection : MonoBehaviour
 
 	private void OnTriggerExit2D(Collider2D col)
 	{
-		if (col.gameObject.layer == 22)
+		if (col.gameObject.layer == (int)LAYERS.REAPER)
 		{
 			BossManager.current.boss_fire.Detected = false;
 		}

@@ -58,7 +58,7 @@ public class Boss_Water_Lanton : MonoBehaviour
 
 	private void OnTriggerEnter2D(Collider2D col)
 	{
-		if (col.gameObject.layer == 8 || col.gameObject.layer == 9)
+		if (col.gameObject.layer == (int)LAYERS.MALE || col.gameObject.layer == (int)LAYERS.FEMALE)
 		{
 			int index = ObjectPoolManager.current.object_nameToInt(col.name);
 			HGManager.current.getHG[index].Die(false);

@@ -51,8 +51,8 @@ public class Couple : MonoBehaviour
 		wife = HGManager.current.getHG[female_num];
 		husband.IfCouple = true;
 		wife.IfCouple = true;
-		husband.gameObject.layer = 11;
-		wife.gameObject.layer = 11;
+		husband.gameObject.layer = (int)LAYERS.COUPLE;
+		wife.gameObject.layer = (int)LAYERS.COUPLE;
 		husband.StopMove(false);
 		wife.StopMove(false);
 		base.transform.position = husband.transform.position;

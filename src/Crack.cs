@@ -145,9 +145,9 @@ public class Crack : MonoBehaviour {
     
     private void OnTriggerEnter2D(Collider2D col)
     {
-        if (EndingManager.current.notend && !opened && col.gameObject.layer == 22 && openable) { //리퍼가 균열에 닿으면 열린다.
+        if (EndingManager.current.notend && !opened && col.gameObject.layer == (int)LAYERS.REAPER && openable) { //리퍼가 균열에 닿으면 열린다.
             this.InitOpen();
-        } else if (col.gameObject.layer == 8 || col.gameObject.layer == 9) {	//아이가 닿으면 바로 죽는다.
+        } else if (col.gameObject.layer == (int)LAYERS.MALE || col.gameObject.layer == (int)LAYERS.FEMALE) {	//아이가 닿으면 바로 죽는다.
 			int gender = ObjectPoolManager.current.object_nameToInt(col.name);
 			HGManager.current.getHG[gender].Die(false);
 		}
@@ -155,7 +155,7 @@ public class Crack : MonoBehaviour {
    
     private void OnTriggerExit2D(Collider2D col)
     {
-        if(col.gameObject.layer == 22 && opening){
+        if(col.gameObject.layer == (int)LAYERS.REAPER && opening){
             opening = false;
             StopCoroutine(coroutine_OpeningOnProcess);
             aud.Stop();

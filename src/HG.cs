@@ -115,9 +115,9 @@ public class HG : MonoBehaviour {
 	void setLayer () {
 
 		if (gender) {
-			gameObject.layer = 8;
+			gameObject.layer = (int)LAYERS.MALE;
 		} else {
-			gameObject.layer = 9;
+			gameObject.layer = (int)LAYERS.FEMALE;
 		}
 
 		human_hg_num = ObjectPoolManager.current.object_nameToInt (this.name);
@@ -246,7 +246,7 @@ public class HG : MonoBehaviour {
     	
 	void BecomeCouple (GameObject wife) {
 
-		GameObject go = ObjectPoolManager.current.GetObject (11);
+		GameObject go = ObjectPoolManager.current.GetObject ((int)LAYERS.COUPLE);
 		go.SetActive (true);
 
 		int Coupleid = ObjectPoolManager.current.object_nameToInt(go.name);
@@ -269,9 +269,9 @@ public class HG : MonoBehaviour {
 		this.ifCouple = false;
 
 		if (gender) {
-			this.gameObject.layer = 8;
+			this.gameObject.layer = (int)LAYERS.MALE;
 		}else{
-			this.gameObject.layer = 9;
+			this.gameObject.layer = (int)LAYERS.FEMALE;
 		}
 	}
 
@@ -296,7 +296,7 @@ public class HG : MonoBehaviour {
 
 		EndingManager.current.CheckEnding_PeopleDie ();
 
-		gameObject.layer = 10;
+		gameObject.layer = (int)LAYERS.HUMAN;
 
 		SpiritManager.current.Human_livingOnes.Remove (human_hg_num);
 
@@ -321,13 +321,13 @@ public class HG : MonoBehaviour {
 			SpiritManager.current.Human_livingOnes.Remove (human_hg_num);
 		}
 
-		if (gameObject.layer == 13) {
+		if (gameObject.layer == (int)LAYERS.SPIRIT_NORMAL) {
 			GameObject die_effect = EffectManager.current.GetObject (3);
 			die_effect.SetActive (true);
 			die_effect.transform.position = this.transform.position;
 		}
 
-		gameObject.layer = 10;
+		gameObject.layer = (int)LAYERS.HUMAN;
 		CancelInvoke ();
 		ObjectPoolManager.current.PoolObject (this.gameObject);
 	}
@@ -344,7 +344,7 @@ public class HG : MonoBehaviour {
 		if (!ifcryanddie) {
 			int timer = 0;
 			ifInfected = true;
-			gameObject.layer = 12;
+			gameObject.layer = (int)LAYERS.INFECTED;
 			StopMove ();
 			setAnimState (3);
 
@@ -360,9 +360,9 @@ public class HG : MonoBehaviour {
 					yield return new WaitForSeconds (1);
 				} else {
 					if (gender) {
-						gameObject.layer = 8;
+						gameObject.layer = (int)LAYERS.MALE;
 					} else {
-						gameObject.layer = 9;
+						gameObject.layer = (int)LAYERS.FEMALE;
 					}
 
 					EffectManager.current.PoolObject (eff);
@@ -393,7 +393,7 @@ public class HG : MonoBehaviour {
 			if (!ifCouple) {
 				if (!ifInfected) {
 					if (EndingManager.current.notend) {
-						if (col.gameObject.layer == 9) {
+						if (col.gameObject.layer == (int)LAYERS.FEMALE) {
 							if (HGManager.current.JudgeCouple ()) {
 								BecomeCouple (col.gameObject);
 							}
@@ -423,7 +423,7 @@ public class HG : MonoBehaviour {
 
 		this.setAnimState (6);
 
-		gameObject.layer = 13;
+		gameObject.layer = (int)LAYERS.SPIRIT_NORMAL;
 		Invoke ("Disappear", HGManager.current.Spirit_normal_disappearTime);
 	}
 }

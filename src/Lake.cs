@@ -50,7 +50,7 @@ public class Lake : MonoBehaviour {
         if(lake_spiritCount<=0)
         {
             lake_spiritCount = 0;
-            this.gameObject.layer = 24;
+            this.gameObject.layer = (int)LAYERS.LAKE;
             AstarManager.current.ModifyGrid(this.lake_lowerLeft, this.lake_upperRight);
         }
     }
@@ -59,7 +59,7 @@ public class Lake : MonoBehaviour {
     {
         if(lake_spiritCount>0)
         {
-            if(col.gameObject.layer == 8 || col.gameObject.layer == 9 || col.gameObject.layer == 11)
+            if(col.gameObject.layer == (int)LAYERS.MALE || col.gameObject.layer == (int)LAYERS.FEMALE || col.gameObject.layer == (int)LAYERS.COUPLE)
             {
                 col.transform.position = this.transform.position + getVictimPos();
                 

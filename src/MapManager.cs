@@ -142,7 +142,7 @@ public class MapManager : MonoBehaviour {
     {
         for (int i = 0; i < 10; i++)
         {
-            GameObject human = ObjectPoolManager.current.GetObject(10);
+            GameObject human = ObjectPoolManager.current.GetObject((int)LAYERS.HUMAN);
             human.SetActive(true);
             human.GetComponent<HG>().InitHuman(AstarManager.current.getRandomNode().WorldPosition, i % 2 == 0);
         }

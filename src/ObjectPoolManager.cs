@@ -78,37 +78,37 @@ public class ObjectPoolManager : MonoBehaviour {
                 // is the one kept.
                 switch (newObj.layer)
                 {
-                    case 10:
+                    case (int)LAYERS.HUMAN:
                         HGManager.current.Add_HG(newObj.GetComponent<HG>());
                         break;
-                    case 11:
+                    case (int)LAYERS.COUPLE:
                         HGManager.current.Add_couple(newObj.GetComponent<Couple>());
                         break;
-                    case 14:
+                    case (int)LAYERS.SPIRIT_EVIL:
                         SpiritManager.current.add_Spirit_Evil(newObj.GetComponent<Spirit_Evil>());
                         break;
-                    case 15:
+                    case (int)LAYERS.SPIRIT_FIRE:
                         SpiritManager.current.add_Spirit_Fire(newObj.GetComponent<Spirit_Fire>());
                         break;
-                    case 16:
+                    case (int)LAYERS.SPIRIT_PLAGUE:
                         SpiritManager.current.add_Spirit_Plague(newObj.GetComponent<Spirit_Plague>());
                         break;
-                    case 17:
+                    case (int)LAYERS.SPIRIT_WATER:
                         SpiritManager.current.add_Spirit_Water(newObj.GetComponent<Spirit_Water>());
                         break;
-                    case 18:
+                    case (int)LAYERS.BOSS_EVIL:
                         BossManager.current.boss_evil = newObj.GetComponent<Boss_Evil>();
                         break;
-                    case 19:
+                    case (int)LAYERS.BOSS_FIRE:
                         BossManager.current.boss_fire = newObj.GetComponent<Boss_Fire>();
                         break;
-                    case 20:
+                    case (int)LAYERS.BOSS_PLAGUE:
                         BossManager.current.boss_plague = newObj.GetComponent<Boss_Plague>();
                         break;
-                    case 21:
+                    case (int)LAYERS.BOSS_WATER:
                         BossManager.current.boss_water = newObj.GetComponent<Boss_Water>();
                         break;
-                    case 25:
+                    case (int)LAYERS.SPIRITMAPOBJECT:
                         SpiritManager.current.Spiritmapobject.Add(newObj.GetComponent<SpiritMapObject>());
                         break;
 
@@ -143,37 +143,37 @@ public class ObjectPoolManager : MonoBehaviour {
 						pooledObjects[i].Add(newObj);
                         switch (objectType)
                         {
-                            case 10:
+                            case (int)LAYERS.HUMAN:
                                 HGManager.current.Add_HG(newObj.GetComponent<HG>());
                                 break;
-                            case 11:
+                            case (int)LAYERS.COUPLE:
                                 HGManager.current.Add_couple(newObj.GetComponent<Couple>());
                                 break;
-                            case 14:
+                            case (int)LAYERS.SPIRIT_EVIL:
                                 SpiritManager.current.add_Spirit_Evil(newObj.GetComponent<Spirit_Evil>());
                                 break;
-                            case 15:
+                            case (int)LAYERS.SPIRIT_FIRE:
                                 SpiritManager.current.add_Spirit_Fire(newObj.GetComponent<Spirit_Fire>());
                                 break;
-                            case 16:
+                            case (int)LAYERS.SPIRIT_PLAGUE:
                                 SpiritManager.current.add_Spirit_Plague(newObj.GetComponent<Spirit_Plague>());
                                 break;
-                            case 17:
+                            case (int)LAYERS.SPIRIT_WATER:
                                 SpiritManager.current.add_Spirit_Water(newObj.GetComponent<Spirit_Water>());
                                 break;
-                            case 18:
+                            case (int)LAYERS.BOSS_EVIL:
                                 BossManager.current.boss_evil = newObj.GetComponent<Boss_Evil>();
                                 break;
-                            case 19:
+                            case (int)LAYERS.BOSS_FIRE:
                                 BossManager.current.boss_fire = newObj.GetComponent<Boss_Fire>();
                                 break;
-                            case 20:
+                            case (int)LAYERS.BOSS_PLAGUE:
                                 BossManager.current.boss_plague = newObj.GetComponent<Boss_Plague>();
                                 break;
-                            case 21:
+                            case (int)LAYERS.BOSS_WATER:
                                 BossManager.current.boss_water = newObj.GetComponent<Boss_Water>();
                                 break;
-                            case 25:
+                            case (int)LAYERS.SPIRITMAPOBJECT:
                                 SpiritManager.current.Spiritmapobject.Add(newObj.GetComponent<SpiritMapObject>());
                                 break;
                         }

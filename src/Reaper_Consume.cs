@@ -1,7 +1,7 @@
 /*
  * Collects whatever enters the reaper's consume circle: the collider's name gives its pool index,
- * and its layer picks which manager owns it, which is then told to deactivate. Layers 14 to 17 are
- * the four regular spirit types and add a soul bottle plus a refill request, layer 13 adds a
+ * and its layer picks which manager owns it, which is then told to deactivate. The four regular
+ * spirit layers add a soul bottle plus a refill request, a human's ghost (SPIRIT_NORMAL) adds a
  * bottle only, and bosses and the golden spirit reward the player inside their own Deactivate.
  */
 using UnityEngine;
@@ -24,45 +24,45 @@ public class Reaper_Consume : MonoBehaviour {
 	void OnTriggerEnter2D (Collider2D col) {
 		int objectNum = ObjectPoolManager.current.object_nameToInt(col.name);
 		switch(col.gameObject.layer) {
-		case 14:
+		case (int)LAYERS.SPIRIT_EVIL:
 			SpiritManager.current.getSpirit_Evil[objectNum].Deactivate();
 			InterfaceManager.current.Add_soulBottle_stack();
 			SpiritCount();
 			break;
-		case 15:
+		case (int)LAYERS.SPIRIT_FIRE:
 			SpiritManager.current.getSpirit_Fire[objectNum].Deactivate();
 			InterfaceManager.current.Add_soulBottle_stack();
 			SpiritCount();
 			break;
-		case 16:
+		case (int)LAYERS.SPIRIT_PLAGUE:
 			SpiritManager.current.getSpirit_Plague[objectNum].Deactivate();
 			InterfaceManager.current.Add_soulBottle_stack();
 			SpiritCount();
 			break;
-		case 17:
+		case (int)LAYERS.SPIRIT_WATER:
 			SpiritManager.current.getSpirit_Water[objectNum].Deactivate();
 			InterfaceManager.current.Add_soulBottle_stack();
 			SpiritCount();
 			break;
-		case 13:
+		case (int)LAYERS.SPIRIT_NORMAL:
 			HGManager.current.getHG[objectNum].Disappear();
 			InterfaceManager.current.Add_soulBottle_stack();
 			break;
 		
-		case 18: 
+		case (int)LAYERS.BOSS_EVIL: 
 			BossManager.current.boss_evil.Deactivate();
 			break;
-		case 19:
+		case (int)LAYERS.BOSS_FIRE:
 			BossManager.current.boss_fire.Deactivate();
 			break;
-		case 20: 
+		case (int)LAYERS.BOSS_PLAGUE: 
 			BossManager.current.boss_plague.Deactivate();
 			break;
-		case 21:
+		case (int)LAYERS.BOSS_WATER:
 			BossManager.current.boss_water.Deactivate();
 			break;
 		
-		case 26:
+		case (int)LAYERS.SPIRIT_GOLD:
 			Spirit_Gold.current.Deactivate();
 			break;
 

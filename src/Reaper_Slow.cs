@@ -1,7 +1,6 @@
 /*
  * Slows regular spirits while they are inside the reaper's slow circle and restores them when they
- * leave, using the same layer numbers (14 evil, 15 fire, 16 plague, 17 water) and name-to-index
- * lookup as Reaper_Consume.
+ * leave, using the same spirit layers and name-to-index lookup as Reaper_Consume.
  */
 using UnityEngine;
 
@@ -16,19 +15,19 @@ public class Reaper_Slow : MonoBehaviour {
 	}
 	void OnTriggerEnter2D (Collider2D col) {
 		switch(col.gameObject.layer) {
-		case 14:
+		case (int)LAYERS.SPIRIT_EVIL:
 			int objectNum_evil = ObjectPoolManager.current.object_nameToInt(col.name);
 			SpiritManager.current.getSpirit_Evil[objectNum_evil].Speed_slow();
 			break;
-		case 15:
+		case (int)LAYERS.SPIRIT_FIRE:
 			int objectNum_fire = ObjectPoolManager.current.object_nameToInt(col.name);
 			SpiritManager.current.getSpirit_Fire[objectNum_fire].Speed_slow();
 			break;
-		case 16:
+		case (int)LAYERS.SPIRIT_PLAGUE:
 			int objectNum_plague = ObjectPoolManager.current.object_nameToInt(col.name);
 			SpiritManager.current.getSpirit_Plague[objectNum_plague].Speed_slow();
 			break;
-		case 17:
+		case (int)LAYERS.SPIRIT_WATER:
 			int objectNum_water = ObjectPoolManager.current.object_nameToInt(col.name);
 			SpiritManager.current.getSpirit_Water[objectNum_water].Speed_slow();
 			break;
@@ -40,19 +39,19 @@ public class Reaper_Slow : MonoBehaviour {
 	/// </summary>
 	void OnTriggerExit2D (Collider2D col) {
 		switch(col.gameObject.layer) {
-		case 14:
+		case (int)LAYERS.SPIRIT_EVIL:
 			int objectNum_evil = ObjectPoolManager.current.object_nameToInt(col.name);
 			SpiritManager.current.getSpirit_Evil[objectNum_evil].Speed_normal();
 			break;
-		case 15:
+		case (int)LAYERS.SPIRIT_FIRE:
 			int objectNum_fire = ObjectPoolManager.current.object_nameToInt(col.name);
 			SpiritManager.current.getSpirit_Fire[objectNum_fire].Speed_normal();
 			break;
-		case 16:
+		case (int)LAYERS.SPIRIT_PLAGUE:
 			int objectNum_plague = ObjectPoolManager.current.object_nameToInt(col.name);
 			SpiritManager.current.getSpirit_Plague[objectNum_plague].Speed_normal();
 			break;
-		case 17:
+		case (int)LAYERS.SPIRIT_WATER:
 			int objectNum_water = ObjectPoolManager.current.object_nameToInt(col.name);
 			SpiritManager.current.getSpirit_Water[objectNum_water].Speed_normal();
 			break;

@@ -186,21 +186,19 @@ public class SpiritManager : MonoBehaviour {
 
 	void SpawnExecute(Vector3 spawnPoint) {
 		int decideType = decide_whichToSpawn();
-		// Pool types match the layer numbers Reaper_Consume and Reaper_Slow use: 15 fire, 17
-		// water, 16 plague, 14 evil.
 		int poolType = 0;
 		switch(decideType) {
 		case 0:
-			poolType = 15;
+			poolType = (int)LAYERS.SPIRIT_FIRE;
 			break;
 		case 1:
-			poolType = 17;
+			poolType = (int)LAYERS.SPIRIT_WATER;
 			break;
 		case 2:
-			poolType = 16;
+			poolType = (int)LAYERS.SPIRIT_PLAGUE;
 			break;
 		case 3:
-			poolType = 14;
+			poolType = (int)LAYERS.SPIRIT_EVIL;
 			break;
 		}
 		GameObject go = ObjectPoolManager.current.GetObject(poolType);

@@ -63,11 +63,11 @@ public class Spirit_Evil : Spirit {
 	}
 
 	/// <summary>
-	/// Layers 8, 9, 11 and 12 end the chase whether or not the kill roll succeeds; a successful
+	/// Men, women, couples and the infected end the chase whether or not the kill roll succeeds; a successful
 	/// roll plays effect 5 on the victim and calls Die(false).
 	/// </summary>
 	void OnTriggerEnter2D(Collider2D col){
-		if(col.gameObject.layer == 8 || col.gameObject.layer == 9 || col.gameObject.layer == 11 || col.gameObject.layer == 12){
+		if(col.gameObject.layer == (int)LAYERS.MALE || col.gameObject.layer == (int)LAYERS.FEMALE || col.gameObject.layer == (int)LAYERS.COUPLE || col.gameObject.layer == (int)LAYERS.INFECTED){
 			if(SpiritManager.current.Evil_Kill()){
 				GameObject effect = EffectManager.current.GetObject(5);
 				effect.SetActive(true);

@@ -1,5 +1,5 @@
 /*
- * Watches for layer 22 entering the golden spirit's detection circle and switches Spirit_Gold's
+ * Watches for the reaper entering the golden spirit's detection circle and switches Spirit_Gold's
  * escape on and off.
  */
 using UnityEngine;
@@ -13,7 +13,7 @@ public class Spirit_Gold_Detection : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter2D (Collider2D col) {
-		if(col.gameObject.layer == 22) {
+		if(col.gameObject.layer == (int)LAYERS.REAPER) {
 			// Range counts as unset at 0.01 or less and is filled once, on the first detection.
 			if(Range <= 0.01f)
 				Range = Vector3.Distance(ReaperManager.current.transform.position, transform.position);
@@ -24,7 +24,7 @@ public class Spirit_Gold_Detection : MonoBehaviour {
 	}
 	
 	void OnTriggerExit2D (Collider2D col) {
-		if(col.gameObject.layer == 22) {
+		if(col.gameObject.layer == (int)LAYERS.REAPER) {
 			Spirit_Gold.current.Detected = false;
 		}
 	}

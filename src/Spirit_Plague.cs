@@ -39,18 +39,18 @@ public class Spirit_Plague : Spirit {
 	}
 
 	/// <summary>
-	/// Layers 8 and 9 are infected directly; on layer 11 the Couple in the parent is broken first,
+	/// Men and women are infected directly; in a couple the Couple in the parent is broken first,
 	/// and only when the roll succeeds.
 	/// </summary>
 	void OnTriggerEnter2D(Collider2D col){
-		if(col.gameObject.layer == 8 || col.gameObject.layer == 9){
+		if(col.gameObject.layer == (int)LAYERS.MALE || col.gameObject.layer == (int)LAYERS.FEMALE){
 			if(SpiritManager.current.Plague_Infect()) {
 				int objectNum = ObjectPoolManager.current.object_nameToInt(col.name);
 				HGManager.current.getHG[objectNum].MakePlagued();
 				plague_infestedHuman.Add(objectNum);
 			}
 		}
-		else if (col.gameObject.layer == 11 && SpiritManager.current.Plague_Infect()) {
+		else if (col.gameObject.layer == (int)LAYERS.COUPLE && SpiritManager.current.Plague_Infect()) {
 			Couple cp = col.GetComponentInParent<Couple>();
 			cp.Couple_break();
 

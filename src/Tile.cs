@@ -91,7 +91,7 @@ public class Tile : MonoBehaviour {
             if (!EndingManager.current.notend) yield break;
             for (int i = 0; i < makechildcount; i++)
             {
-                GameObject human = ObjectPoolManager.current.GetObject(10);
+                GameObject human = ObjectPoolManager.current.GetObject((int)LAYERS.HUMAN);
                 human.SetActive(true);
                 human.GetComponent<HG>().InitHuman(transform.position);
                 EndingManager.current.CheckEnding_PeopleBorn();
@@ -113,7 +113,7 @@ public class Tile : MonoBehaviour {
 
     public void Fire()
     {
-        GameObject ghost = ObjectPoolManager.current.GetObject(10);
+        GameObject ghost = ObjectPoolManager.current.GetObject((int)LAYERS.HUMAN);
         ghost.transform.position = transform.position;
         ghost.SetActive(true);
         ghost.GetComponent<HG>().StartGhost_Building();

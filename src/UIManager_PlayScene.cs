@@ -262,7 +262,7 @@ public class UIManager_PlayScene : MonoBehaviour
         {
             pos = SpiritManager.current.Fire_Activated[i].transform.position;
             
-            GameObject temp = ObjectPoolManager.current.GetObject(25);
+            GameObject temp = ObjectPoolManager.current.GetObject((int)LAYERS.SPIRITMAPOBJECT);
             temp.SetActive(true);
             temp.transform.parent = spiritMap_object.transform;
             int index = ObjectPoolManager.current.object_nameToInt(temp.name);
@@ -277,7 +277,7 @@ public class UIManager_PlayScene : MonoBehaviour
         {
             pos = SpiritManager.current.Water_Activated[i].transform.position;
 
-            GameObject temp = ObjectPoolManager.current.GetObject(25);
+            GameObject temp = ObjectPoolManager.current.GetObject((int)LAYERS.SPIRITMAPOBJECT);
             temp.SetActive(true);
             temp.transform.parent = spiritMap_object.transform;
             int index = ObjectPoolManager.current.object_nameToInt(temp.name);
@@ -292,7 +292,7 @@ public class UIManager_PlayScene : MonoBehaviour
         {
             pos = SpiritManager.current.Plague_Activated[i].transform.position;
 
-            GameObject temp = ObjectPoolManager.current.GetObject(25);
+            GameObject temp = ObjectPoolManager.current.GetObject((int)LAYERS.SPIRITMAPOBJECT);
             temp.SetActive(true);
             temp.transform.parent = spiritMap_object.transform;
             int index = ObjectPoolManager.current.object_nameToInt(temp.name);
@@ -307,7 +307,7 @@ public class UIManager_PlayScene : MonoBehaviour
         {
             pos = SpiritManager.current.Evil_Activated[i].transform.position;
 
-            GameObject temp = ObjectPoolManager.current.GetObject(25);
+            GameObject temp = ObjectPoolManager.current.GetObject((int)LAYERS.SPIRITMAPOBJECT);
             temp.SetActive(true);
             temp.transform.parent = spiritMap_object.transform;
             int index = ObjectPoolManager.current.object_nameToInt(temp.name);

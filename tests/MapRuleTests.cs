@@ -132,7 +132,7 @@ public class MapRuleTests
         Play.Run("wait 5");
         int born = EndingManager.current.population_cumulative;
         tile.Fire();
-        Assert.Contains(HGManager.current.getHG, h => h.gameObject.activeSelf && h.gameObject.layer == 13 && h.transform.position == tile.transform.position);
+        Assert.Contains(HGManager.current.getHG, h => h.gameObject.activeSelf && h.gameObject.layer == (int)LAYERS.SPIRIT_NORMAL && h.transform.position == tile.transform.position);
         Assert.Equal((int)TILETYPE.EMPTY, tile.Type);
         Assert.False(tile.GetComponent<BoxCollider2D>().enabled);
         Assert.Contains(middle, tile.Nodes_WalkAble);

@@ -48,10 +48,10 @@ public static class Play
         return FormattableString.Invariant($"tap {360f + d.x / unit} {640f + d.y / unit}");
     }
 
-    /// <summary>The living people: men (layer 8) and women (layer 9) on active objects.</summary>
+    /// <summary>The living people: men and women on active objects.</summary>
     public static List<HG> Living()
     {
-        return HGManager.current.getHG.FindAll(h => h.gameObject.activeInHierarchy && (h.gameObject.layer == 8 || h.gameObject.layer == 9));
+        return HGManager.current.getHG.FindAll(h => h.gameObject.activeInHierarchy && (h.gameObject.layer == (int)LAYERS.MALE || h.gameObject.layer == (int)LAYERS.FEMALE));
     }
 
     public static void Run(params string[] commands)

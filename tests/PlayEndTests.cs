@@ -237,7 +237,7 @@ public class PlayEndTests
         // 55 more people, as houses bear them; then 65 are too few for the tenth seal.
         for (int i = 0; i < 55; i++)
         {
-            GameObject h = ObjectPoolManager.current.GetObject(10);
+            GameObject h = ObjectPoolManager.current.GetObject((int)LAYERS.HUMAN);
             h.SetActive(true);
             h.GetComponent<HG>().InitHuman(AstarManager.current.getRandomNode().WorldPosition);
         }

@@ -188,7 +188,7 @@ public class PlaySceneTests
         Walk(Map.getCracks[0].transform.position);
         RunUntil(() => HGManager.current.getCouple.Exists(c => c.gameObject.activeInHierarchy), 30f);
         Couple couple = HGManager.current.getCouple.Find(c => c.gameObject.activeInHierarchy);
-        Assert.Equal((11, 11), (couple.Husband.gameObject.layer, couple.Wife.gameObject.layer));
+        Assert.Equal(((int)LAYERS.COUPLE, (int)LAYERS.COUPLE), (couple.Husband.gameObject.layer, couple.Wife.gameObject.layer));
         var standing = new List<Tile>(Array.FindAll(Map.tiles, t => t.Type == (int)TILETYPE.BUILDING));
         RunUntil(() => Town.House_num > standing.Count, 20f);
         float built = Time.time;

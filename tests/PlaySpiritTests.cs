@@ -106,7 +106,7 @@ public class PlaySpiritTests
         // Five more people, as houses bear them, so that the deaths do not empty the town first.
         for (int i = 0; i < 5; i++)
         {
-            GameObject h = ObjectPoolManager.current.GetObject(10);
+            GameObject h = ObjectPoolManager.current.GetObject((int)LAYERS.HUMAN);
             h.SetActive(true);
             h.GetComponent<HG>().InitHuman(AstarManager.current.getRandomNode().WorldPosition);
         }
@@ -131,10 +131,10 @@ public class PlaySpiritTests
         };
         Assert.True(deed(0, () => burnt));
         Assert.True(deed(1, () => Array.Exists(Spirits.lakes_lake, l => l.gameObject.layer == 0)));
-        Assert.True(deed(2, () => Human(12) != null));
+        Assert.True(deed(2, () => Human((int)LAYERS.INFECTED) != null));
         HG killed = null;
-        Assert.True(deed(3, () => (killed = Human(h => h.gameObject.layer == 10 && Spirits.Evil_Activated.Exists(e => Vector2.Distance(e.transform.position, h.transform.position) < 0.5f))) != null));
-        Assert.True(RunUntil(() => killed.gameObject.layer == 13, 1.1f));
+        Assert.True(deed(3, () => (killed = Human(h => h.gameObject.layer == (int)LAYERS.HUMAN && Spirits.Evil_Activated.Exists(e => Vector2.Distance(e.transform.position, h.transform.position) < 0.5f))) != null));
+        Assert.True(RunUntil(() => killed.gameObject.layer == (int)LAYERS.SPIRIT_NORMAL, 1.1f));
     }
 
     [Fact]
@@ -144,27 +144,27 @@ public class PlaySpiritTests
         Walk(Aside);
         Spirits.SpawnTime = 3;
         Only(2);
-        Assert.True(RunUntil(() => Human(12) != null, 60f));
-        HG infected = Human(12);
+        Assert.True(RunUntil(() => Human((int)LAYERS.INFECTED) != null, 60f));
+        HG infected = Human((int)LAYERS.INFECTED);
         GameObject carrier = Spirits.Plague_Activated.Find(p => Vector2.Distance(p.transform.position, infected.transform.position) < 0.5f);
         Assert.True(Catch(carrier.transform));
-        Assert.True(RunUntil(() => infected.gameObject.layer != 12, 1.1f));
-        Assert.Contains(infected.gameObject.layer, new[] { 8, 9, 11 });
+        Assert.True(RunUntil(() => infected.gameObject.layer != (int)LAYERS.INFECTED, 1.1f));
+        Assert.Contains(infected.gameObject.layer, new[] { (int)LAYERS.MALE, (int)LAYERS.FEMALE, (int)LAYERS.COUPLE });
         // Out of the pool again and caught before it infects anyone, it cures none of those it infected before.
         infected.MakePlagued();
         carrier.SetActive(true);
         Assert.True(Catch(carrier.transform));
-        Assert.False(RunUntil(() => infected.gameObject.layer != 12, 1.1f));
+        Assert.False(RunUntil(() => infected.gameObject.layer != (int)LAYERS.INFECTED, 1.1f));
 
         Spirits.SpawnTime = 300;
         Walk(Aside);
-        var earlier = Town.getHG.FindAll(h => h.gameObject.layer == 12);
-        Assert.True(RunUntil(() => (infected = Human(h => h.gameObject.layer == 12 && !earlier.Contains(h))) != null, 60f));
+        var earlier = Town.getHG.FindAll(h => h.gameObject.layer == (int)LAYERS.INFECTED);
+        Assert.True(RunUntil(() => (infected = Human(h => h.gameObject.layer == (int)LAYERS.INFECTED && !earlier.Contains(h))) != null, 60f));
         float at = Time.time;
         int resist = Town.Resist_Plague;
         // Left alone, it dies once its resistance has run out, counted in seconds from 0 to resist.
-        Assert.True(RunUntil(() => infected.gameObject.layer != 12, resist + 3f));
-        Assert.Equal((10, 4), (infected.gameObject.layer, State(infected)));
+        Assert.True(RunUntil(() => infected.gameObject.layer != (int)LAYERS.INFECTED, resist + 3f));
+        Assert.Equal(((int)LAYERS.HUMAN, 4), (infected.gameObject.layer, State(infected)));
         Assert.InRange(Time.time - at, resist + 0.9f, (resist + 1) * 1.04f);
     }
 
@@ -186,14 +186,14 @@ public class PlaySpiritTests
         HG drowned = null;
         Assert.True(RunUntil(() => (drowned = Human(h => State(h) == 5)) != null, 90f));
         Assert.Equal(0.6f, Vector2.Distance(drowned.transform.position, lake.transform.position), 3);
-        Assert.True(RunUntil(() => drowned.gameObject.layer == 13, 1.1f));
+        Assert.True(RunUntil(() => drowned.gameObject.layer == (int)LAYERS.SPIRIT_NORMAL, 1.1f));
         float risen = Time.time;
         Assert.True(RunUntil(() => !drowned.gameObject.activeSelf, 15.1f));
         Assert.InRange(Time.time - risen, 14.9f, 15.1f);
         lake.RemoveSpirit();
         Assert.True(middle.walkable);
         lake.RemoveSpirit();
-        Assert.Equal((24, false), (lake.gameObject.layer, middle.walkable));
+        Assert.Equal(((int)LAYERS.LAKE, false), (lake.gameObject.layer, middle.walkable));
     }
 
     [Fact]
@@ -214,7 +214,7 @@ public class PlaySpiritTests
         Spirits.SpawnTime = 3;
         Only(3);
         HG ghost = null;
-        Assert.True(RunUntil(() => (ghost = Human(13)) != null, 60f));
+        Assert.True(RunUntil(() => (ghost = Human((int)LAYERS.SPIRIT_NORMAL)) != null, 60f));
         int eaten = EndingManager.current.soul_eat;
         Assert.True(Go(() => ghost.transform.position, () => !ghost.gameObject.activeSelf, 14f));
         Assert.True(EndingManager.current.soul_eat > eaten);
@@ -294,7 +294,7 @@ public class PlaySpiritTests
     {
         Boss_Water boss = Boss<Boss_Water>(1);
         Transform lantern = boss.transform.GetChild(0);
-        Assert.True(RunUntil(() => Human(h => h.gameObject.layer == 10 && Vector2.Distance(h.transform.position, lantern.position) < 0.6f) != null, 60f));
+        Assert.True(RunUntil(() => Human(h => h.gameObject.layer == (int)LAYERS.HUMAN && Vector2.Distance(h.transform.position, lantern.position) < 0.6f) != null, 60f));
         // Kept 1.2 from the boss, the reaper meets the orbiting lantern: thrown at 2.4 a second for 1.3 s at level 2.
         Assert.True(Go(() => boss.transform.position, () => !ReaperManager.current.MoveAble, 30f, 1.2f));
         Vector3 struck = Reaper.position;

@@ -40,7 +40,7 @@ public class TutorialTests : IDisposable
             Assert.Empty(s.Plague_Activated);
             Assert.DoesNotContain(new Boss[] { b.boss_evil, b.boss_fire, b.boss_plague, b.boss_water }, x => x.gameObject.activeSelf);
             Assert.False(Spirit_Gold.current.gameObject.activeSelf);
-            Assert.DoesNotContain(HGManager.current.getHG, h => h.gameObject.activeSelf && h.gameObject.layer == 13);
+            Assert.DoesNotContain(HGManager.current.getHG, h => h.gameObject.activeSelf && h.gameObject.layer == (int)LAYERS.SPIRIT_NORMAL);
             foreach (GameObject e in s.Evil_Activated)
                 if (Play.Living().Exists(h => Vector2.Distance(h.transform.position, e.transform.position) < 0.45f)) contacts++;
         }
@@ -164,7 +164,7 @@ public class TutorialTests : IDisposable
         FirstSealOpen();
         for (int i = 0; i < 5; i++)
         {
-            HG man = Play.Living().Find(h => h.gameObject.layer == 8), woman = Play.Living().Find(h => h.gameObject.layer == 9);
+            HG man = Play.Living().Find(h => h.gameObject.layer == (int)LAYERS.MALE), woman = Play.Living().Find(h => h.gameObject.layer == (int)LAYERS.FEMALE);
             if (man == null || woman == null) break;
             man.transform.position = woman.transform.position;
             Play.Run("wait 0.04");
