@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -41,17 +40,17 @@ public class Boss_Evil : Boss
 	{
 		speed = HGManager.current.Speed;
 		setColor(level);
-		effect_time = 1.9f + 0.1f * (float)level;
-		speed_decrement = Mathf.Clamp(0.67f + 0.03f * (float)level, 0.7f, 0.9f);
+		effect_time = 1.9f + 0.1f * level;
+		speed_decrement = Mathf.Clamp(0.67f + 0.03f * level, 0.7f, 0.9f);
 	}
 
 	private void setColor(int level)
 	{
-		float num = Mathf.Clamp(Mathf.Sqrt((float)(level - 1) * 0.1f), 0f, 1f);
+		float shade = Mathf.Clamp(Mathf.Sqrt((level - 1) * 0.1f), 0f, 1f);
 		Color color = rend.color;
-		color.r = num;
-		color.g = num;
-		color.b = num;
+		color.r = shade;
+		color.g = shade;
+		color.b = shade;
 		rend.color = color;
 	}
 
@@ -68,9 +67,9 @@ public class Boss_Evil : Boss
 
 	private void setHuman(int level)
 	{
-		HGManager.current.Resist_Evil = BuffManager.current.Human_ResistEvil.TempMod(0, Mathf.Clamp(0.532f - 0.032f * (float)level, 0.1f, 0.5f));
-		HGManager.current.Resist_Plague = BuffManager.current.Human_ResistPlague.TempMod(0, Mathf.Clamp(0.532f - 0.032f * (float)level, 0.1f, 0.5f));
-		HGManager.current.CoupleProb = BuffManager.current.Human_CoupleProb.TempMod(0, Mathf.Clamp(0.53f - 0.03f * (float)level, 0.2f, 0.5f));
+		HGManager.current.Resist_Evil = BuffManager.current.Human_ResistEvil.TempMod(0, Mathf.Clamp(0.532f - 0.032f * level, 0.1f, 0.5f));
+		HGManager.current.Resist_Plague = BuffManager.current.Human_ResistPlague.TempMod(0, Mathf.Clamp(0.532f - 0.032f * level, 0.1f, 0.5f));
+		HGManager.current.CoupleProb = BuffManager.current.Human_CoupleProb.TempMod(0, Mathf.Clamp(0.53f - 0.03f * level, 0.2f, 0.5f));
 	}
 
 	public override void Deactivate()
@@ -78,17 +77,17 @@ public class Boss_Evil : Boss
 		StopMove();
 		StopAllCoroutines();
 		CancelInvoke();
-		GameObject @object = EffectManager.current.GetObject(3);
-		@object.SetActive(value: true);
-		@object.transform.position = base.transform.position;
-		@object.transform.localScale = Vector3.one;
+		GameObject effect = EffectManager.current.GetObject(3);
+		effect.SetActive(true);
+		effect.transform.position = transform.position;
+		effect.transform.localScale = Vector3.one;
 		SoundManager.current.Sound_efx_inGame_play(ReaperManager.current.getReaper.aud, 8);
 		HGManager.current.Resist_Evil = BuffManager.current.Human_ResistEvil.ReturnMod();
 		HGManager.current.Resist_Plague = BuffManager.current.Human_ResistPlague.ReturnMod();
 		HGManager.current.CoupleProb = BuffManager.current.Human_CoupleProb.ReturnMod();
 		HGManager.current.Speed = BuffManager.current.Human_Speed.ReturnMod();
 		InterfaceManager.current.Add_soulBottle_stack_boss(getReward(MapManager.current.Society_level));
-		ObjectPoolManager.current.PoolObject(base.gameObject);
+		ObjectPoolManager.current.PoolObject(gameObject);
 		BossManager.current.CrackReactivate();
 		UIManager_PlayScene.current.Synchronize_boss_appear(3);
 	}
@@ -100,7 +99,7 @@ public class Boss_Evil : Boss
 
 	private void DecideTarget()
 	{
-		astar.currentNode = AstarManager.current.NodeFromWorldPoint(base.transform.position);
+		astar.currentNode = AstarManager.current.NodeFromWorldPoint(transform.position);
 		if (astar.currentNode.walkable)
 		{
 			astar.targetNode = AstarManager.current.getRandomNode();
@@ -114,7 +113,7 @@ public class Boss_Evil : Boss
 
 	public void OnPathFound(Vector3[] newPath, bool pathSuccessful)
 	{
-		if (base.gameObject.activeSelf)
+		if (gameObject.activeSelf)
 		{
 			if (coroutine_FollowPath != null)
 			{
@@ -136,11 +135,11 @@ public class Boss_Evil : Boss
 
 	private void EscapeBuilding()
 	{
-		if (base.gameObject.activeSelf)
+		if (gameObject.activeSelf)
 		{
-			int num = astar.currentNode.gridX - astar.currentNode.gridX % 5;
-			int num2 = astar.currentNode.gridY - astar.currentNode.gridY % 5;
-			astar.targetNode = AstarManager.current.Grid[num, num2];
+			int cornerX = astar.currentNode.gridX - astar.currentNode.gridX % AstarManager.current.gridCount_TileEdge;
+			int cornerY = astar.currentNode.gridY - astar.currentNode.gridY % AstarManager.current.gridCount_TileEdge;
+			astar.targetNode = AstarManager.current.Grid[cornerX, cornerY];
 			astar.path.Clear();
 			astar.path.Add(astar.targetNode.worldPosition);
 			coroutine_FollowPath = FollowPath();
@@ -151,11 +150,11 @@ public class Boss_Evil : Boss
 	private IEnumerator FollowPath()
 	{
 		Vector3 currentWaypoint = astar.path[0];
-		float angle = AstarManager.current.getRotateAngle(base.transform.position, currentWaypoint);
+		float angle = AstarManager.current.getRotateAngle(transform.position, currentWaypoint);
 		Rotate(angle);
 		while (true)
 		{
-			if (base.transform.position == currentWaypoint)
+			if (transform.position == currentWaypoint)
 			{
 				astar.targetIndex++;
 				if (astar.targetIndex >= astar.path.Count)
@@ -167,7 +166,7 @@ public class Boss_Evil : Boss
 				Rotate(angle);
 				currentWaypoint = nextWaypoint;
 			}
-			base.transform.position = Vector3.MoveTowards(base.transform.position, currentWaypoint, speed * Time.deltaTime);
+			transform.position = Vector3.MoveTowards(transform.position, currentWaypoint, speed * Time.deltaTime);
 			yield return null;
 		}
 		StopMove();
@@ -175,7 +174,7 @@ public class Boss_Evil : Boss
 
 	public void Rotate(float angle)
 	{
-		anim.SetFloat("angle", angle * 180f / (float)Math.PI);
+		anim.SetFloat("angle", angle * 180f / Mathf.PI);
 	}
 
 	public void StopMove()
@@ -185,8 +184,8 @@ public class Boss_Evil : Boss
 			StopCoroutine(coroutine_FollowPath);
 		}
 		astar.targetIndex = 0;
-		astar.currentNode = AstarManager.current.NodeFromWorldPoint(base.transform.position);
-		if (base.gameObject.activeSelf)
+		astar.currentNode = AstarManager.current.NodeFromWorldPoint(transform.position);
+		if (gameObject.activeSelf)
 		{
 			DecideTarget();
 		}

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -44,11 +43,11 @@ public class Boss_Fire : Boss
 
 	protected override void setStatus(int level)
 	{
-		Boss_Fire_Detection.current.Col.radius = 1.7f + 0.3f * (float)level;
-		escape_time = Mathf.Clamp(5.3f - 0.3f * (float)level, 3f, 5f);
+		Boss_Fire_Detection.current.Col.radius = 1.7f + 0.3f * level;
+		escape_time = Mathf.Clamp(5.3f - 0.3f * level, 3f, 5f);
 		if (level < 6)
 		{
-			speed = 1.8f + 0.2f * (float)level;
+			speed = 1.8f + 0.2f * level;
 		}
 		else
 		{
@@ -57,31 +56,31 @@ public class Boss_Fire : Boss
 			{
 				speed -= 1f;
 			}
-			speed *= Mathf.Clamp(0.85f + 0.03f * (float)level, 1.03f, 1.3f);
+			speed *= Mathf.Clamp(0.85f + 0.03f * level, 1.03f, 1.3f);
 			if (level > 11)
 			{
 				escape_time = 2f;
 			}
 		}
-		SpiritManager.current.Speed = BuffManager.current.Spirit_Speed.TempMod(0f, Mathf.Clamp(1.3f + (float)level * 0.2f, 1.5f, 3f));
-		SpiritManager.current.WaitingTime = BuffManager.current.Spirit_WaitingTime.TempMod(0f, Mathf.Clamp(1f - (float)level * 0.1f, 0f, 0.9f));
+		SpiritManager.current.Speed = BuffManager.current.Spirit_Speed.TempMod(0f, Mathf.Clamp(1.3f + level * 0.2f, 1.5f, 3f));
+		SpiritManager.current.WaitingTime = BuffManager.current.Spirit_WaitingTime.TempMod(0f, Mathf.Clamp(1f - level * 0.1f, 0f, 0.9f));
 		SpiritManager.current.Evil_KillProb = BuffManager.current.Spirit_Evil_KillProb.TempMod(35 + level * 15, 1f);
 		SpiritManager.current.Plague_InfectProb = BuffManager.current.Spirit_Plague_InfectProb.TempMod(35 + level * 15, 1f);
 	}
 
 	public override void Deactivate()
 	{
-		GameObject @object = EffectManager.current.GetObject(3);
-		@object.SetActive(value: true);
-		@object.transform.position = base.transform.position;
-		@object.transform.localScale = Vector3.one * 3f;
+		GameObject effect = EffectManager.current.GetObject(3);
+		effect.SetActive(true);
+		effect.transform.position = transform.position;
+		effect.transform.localScale = Vector3.one * 3f;
 		SoundManager.current.Sound_efx_inGame_play(ReaperManager.current.getReaper.aud, 8);
 		SpiritManager.current.Speed = BuffManager.current.Spirit_Speed.ReturnMod();
 		SpiritManager.current.WaitingTime = BuffManager.current.Spirit_WaitingTime.ReturnMod();
 		SpiritManager.current.Evil_KillProb = BuffManager.current.Spirit_Evil_KillProb.ReturnMod();
 		SpiritManager.current.Plague_InfectProb = BuffManager.current.Spirit_Plague_InfectProb.ReturnMod();
 		InterfaceManager.current.Add_soulBottle_stack_boss(getReward(MapManager.current.Society_level));
-		ObjectPoolManager.current.PoolObject(base.gameObject);
+		ObjectPoolManager.current.PoolObject(gameObject);
 		BossManager.current.CrackReactivate();
 		UIManager_PlayScene.current.Synchronize_boss_appear(0);
 	}
@@ -89,7 +88,7 @@ public class Boss_Fire : Boss
 	public override void Move()
 	{
 		StopAllCoroutines();
-		if (detected && base.gameObject.activeSelf)
+		if (detected && gameObject.activeSelf)
 		{
 			StartCoroutine(MoveEscape());
 		}
@@ -102,15 +101,15 @@ public class Boss_Fire : Boss
 	private IEnumerator MoveEscape()
 	{
 		Vector3 movedestination = getEscapeDestination(reaper_transform.position);
-		Rotate(base.transform.position, movedestination);
-		while (base.transform.position != movedestination && detected)
+		Rotate(transform.position, movedestination);
+		while (transform.position != movedestination && detected)
 		{
 			if (escape_timer >= escape_time)
 			{
 				StartCoroutine(Cloak());
 				yield break;
 			}
-			base.transform.position = Vector3.MoveTowards(base.transform.position, movedestination, speed * Time.deltaTime);
+			transform.position = Vector3.MoveTowards(transform.position, movedestination, speed * Time.deltaTime);
 			escape_timer += Time.deltaTime;
 			yield return null;
 		}
@@ -119,22 +118,22 @@ public class Boss_Fire : Boss
 
 	private void Teleport()
 	{
-		int index = UnityEngine.Random.Range(0, MapManager.current.Cracks_opened.Count);
-		base.transform.position = MapManager.current.getCracks[MapManager.current.Cracks_opened[index]].transform.position;
+		int index = Random.Range(0, MapManager.current.Cracks_opened.Count);
+		transform.position = MapManager.current.getCracks[MapManager.current.Cracks_opened[index]].transform.position;
 		ResetTimer();
 		StartCoroutine(Cloak());
 	}
 
 	private Vector3 getEscapeDestination(Vector3 reaperpos)
 	{
-		float distance = Vector3.Distance(reaperpos, base.transform.position);
+		float distance = Vector3.Distance(reaperpos, transform.position);
 		while (true)
 		{
-			float f = UnityEngine.Random.Range(0f, (float)Math.PI * 2f);
-			Vector3 vector = base.transform.position + new Vector3(Mathf.Cos(f), Mathf.Sin(f), 0f) * distance;
-			if (Vector3.Distance(reaperpos, vector) > distance)
+			float ang = Random.Range(0f, Mathf.PI * 2f);
+			Vector3 destination = transform.position + new Vector3(Mathf.Cos(ang), Mathf.Sin(ang), 0f) * distance;
+			if (Vector3.Distance(reaperpos, destination) > distance)
 			{
-				return vector;
+				return destination;
 			}
 		}
 	}
@@ -146,25 +145,25 @@ public class Boss_Fire : Boss
 
 	private IEnumerator Cloak()
 	{
-		Color c2 = rend.color;
-		float value = c2.a;
-		if (value < 0.5f)
+		Color color = rend.color;
+		float alpha = color.a;
+		if (alpha < 0.5f)
 		{
-			while (value < 1f)
+			while (alpha < 1f)
 			{
-				value += Time.deltaTime * 8f;
-				c2.a = value;
-				rend.color = c2;
+				alpha += Time.deltaTime * 8f;
+				color.a = alpha;
+				rend.color = color;
 				yield return null;
 			}
 			Move();
 			yield break;
 		}
-		while (value > 0f)
+		while (alpha > 0f)
 		{
-			value -= Time.deltaTime * 8f;
-			c2.a = value;
-			rend.color = c2;
+			alpha -= Time.deltaTime * 8f;
+			color.a = alpha;
+			rend.color = color;
 			yield return null;
 		}
 		Teleport();

@@ -17,7 +17,7 @@ public class Boss_Fire_Detection : MonoBehaviour
 	private void Awake()
 	{
 		current = this;
-		col = base.gameObject.GetComponent<CircleCollider2D>();
+		col = gameObject.GetComponent<CircleCollider2D>();
 	}
 
 	private void OnTriggerEnter2D(Collider2D col)

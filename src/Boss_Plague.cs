@@ -20,7 +20,7 @@ public class Boss_Plague : Boss
 	protected override void setStatus(int level)
 	{
 		curlevel = level;
-		setReaperSpeed(isenabled: true);
+		setReaperSpeed(true);
 	}
 
 	private float getRatio()
@@ -33,12 +33,12 @@ public class Boss_Plague : Boss
 		{
 			effect = 25 + curlevel * 5 + (curlevel - 5) * 5;
 		}
-		float num = Mathf.Clamp(1f - (float)(effect - ReaperManager.current.Resistance) / 100f, 0.3f, 0.95f);
+		float ratio = Mathf.Clamp(1f - (effect - ReaperManager.current.Resistance) / 100f, 0.3f, 0.95f);
 		if (curlevel > 11)
 		{
-			num = 0.15f;
+			ratio = 0.15f;
 		}
-		return num;
+		return ratio;
 	}
 
 	private void setReaperSpeed(bool isenabled)
@@ -53,20 +53,20 @@ public class Boss_Plague : Boss
 		}
 		if (ReaperManager.current.getReaper.SpeedUp_Executed)
 		{
-			ReaperManager.current.Speed = BuffManager.current.Reaper_Speed.TempMod(0.3f, 1.2f + (float)ReaperManager.current.NowAppliedActiveSkill_level * 0.1f);
+			ReaperManager.current.Speed = BuffManager.current.Reaper_Speed.TempMod(0.3f, 1.2f + ReaperManager.current.NowAppliedActiveSkill_level * 0.1f);
 		}
 	}
 
 	public override void Deactivate()
 	{
-		GameObject @object = EffectManager.current.GetObject(3);
-		@object.SetActive(value: true);
-		@object.transform.position = base.transform.position;
-		@object.transform.localScale = Vector3.one * 3f;
+		GameObject effect = EffectManager.current.GetObject(3);
+		effect.SetActive(true);
+		effect.transform.position = transform.position;
+		effect.transform.localScale = Vector3.one * 3f;
 		SoundManager.current.Sound_efx_inGame_play(ReaperManager.current.getReaper.aud, 8);
-		setReaperSpeed(isenabled: false);
+		setReaperSpeed(false);
 		InterfaceManager.current.Add_soulBottle_stack_boss(getReward(MapManager.current.Society_level));
-		ObjectPoolManager.current.PoolObject(base.gameObject);
+		ObjectPoolManager.current.PoolObject(gameObject);
 		BossManager.current.CrackReactivate();
 		UIManager_PlayScene.current.Synchronize_boss_appear(2);
 	}

@@ -19,33 +19,33 @@ public class Boss_Water : Boss
 
 	protected override void setStatus(int level)
 	{
-		speed = 1f + 0.1f * (float)level;
-		Boss_Water_Lanton.RotateSpeed = 1f + (float)level * 0.4f;
+		speed = 1f + 0.1f * level;
+		Boss_Water_Lanton.RotateSpeed = 1f + level * 0.4f;
 		if (level > 11)
 		{
 			Boss_Water_Lanton.RotateSpeed *= 1.2f;
 		}
 		Boss_Water_Lanton.KnockBackForce = Mathf.Clamp(80 + 20 * level, 100f, 225f);
-		Boss_Water_Lanton.KnockBackTime = Mathf.Clamp(0.7f + (float)level * 0.3f, 1f, 2.5f);
+		Boss_Water_Lanton.KnockBackTime = Mathf.Clamp(0.7f + level * 0.3f, 1f, 2.5f);
 	}
 
 	public override void Deactivate()
 	{
 		StopAllCoroutines();
-		GameObject @object = EffectManager.current.GetObject(3);
-		@object.SetActive(value: true);
-		@object.transform.position = base.transform.position;
-		@object.transform.localScale = Vector3.one * 3f;
+		GameObject effect = EffectManager.current.GetObject(3);
+		effect.SetActive(true);
+		effect.transform.position = transform.position;
+		effect.transform.localScale = Vector3.one * 3f;
 		SoundManager.current.Sound_efx_inGame_play(ReaperManager.current.getReaper.aud, 8);
 		InterfaceManager.current.Add_soulBottle_stack_boss(getReward(MapManager.current.Society_level));
-		ObjectPoolManager.current.PoolObject(base.gameObject);
+		ObjectPoolManager.current.PoolObject(gameObject);
 		BossManager.current.CrackReactivate();
 		UIManager_PlayScene.current.Synchronize_boss_appear(1);
 	}
 
 	public override void Move()
 	{
-		if (base.gameObject.activeSelf)
+		if (gameObject.activeSelf)
 		{
 			StartCoroutine(MoveAround());
 		}
@@ -54,10 +54,10 @@ public class Boss_Water : Boss
 	private IEnumerator MoveAround()
 	{
 		Vector3 movedestination = AstarManager.current.getRandomNode().WorldPosition;
-		Rotate(base.transform.position, movedestination);
-		while (base.transform.position != movedestination)
+		Rotate(transform.position, movedestination);
+		while (transform.position != movedestination)
 		{
-			base.transform.position = Vector3.MoveTowards(base.transform.position, movedestination, speed * Time.deltaTime);
+			transform.position = Vector3.MoveTowards(transform.position, movedestination, speed * Time.deltaTime);
 			yield return null;
 		}
 		Invoke("Move", SpiritManager.current.WaitingTime);

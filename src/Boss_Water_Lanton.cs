@@ -48,12 +48,12 @@ public class Boss_Water_Lanton : MonoBehaviour
 
 	private void Awake()
 	{
-		boss_water_transform = base.transform.parent;
+		boss_water_transform = transform.parent;
 	}
 
 	private void FixedUpdate()
 	{
-		base.transform.RotateAround(boss_water_transform.position, Vector3.forward, Time.deltaTime * rotateSpeed * 30f);
+		transform.RotateAround(boss_water_transform.position, Vector3.forward, Time.deltaTime * rotateSpeed * 30f);
 	}
 
 	private void OnTriggerEnter2D(Collider2D col)
@@ -65,7 +65,7 @@ public class Boss_Water_Lanton : MonoBehaviour
 		}
 		else if (col.gameObject.CompareTag("reaper_block"))
 		{
-			ReaperManager.current.getReaper.Reaper_knockBack(base.transform, BossManager.current.Boss_Water_Level);
+			ReaperManager.current.getReaper.Reaper_knockBack(transform, BossManager.current.Boss_Water_Level);
 		}
 	}
 }

@@ -45,7 +45,7 @@ public class Couple : MonoBehaviour
 
 	public void Init(int male_num, int female_num)
 	{
-		number = ObjectPoolManager.current.object_nameToInt(base.name);
+		number = ObjectPoolManager.current.object_nameToInt(name);
 		SpiritManager.current.Couple_activated.Add(number);
 		husband = HGManager.current.getHG[male_num];
 		wife = HGManager.current.getHG[female_num];
@@ -55,23 +55,23 @@ public class Couple : MonoBehaviour
 		wife.gameObject.layer = (int)LAYERS.COUPLE;
 		husband.StopMove(false);
 		wife.StopMove(false);
-		base.transform.position = husband.transform.position;
+		transform.position = husband.transform.position;
 		SoundManager.current.Sound_efx_inGame_play(aud, 2);
-		husband.transform.parent = base.transform;
-		wife.transform.parent = base.transform;
+		husband.transform.parent = transform;
+		wife.transform.parent = transform;
 		husband.setAnimState(0);
 		wife.setAnimState(0);
 		Rotate(0f);
-		GameObject @object = EffectManager.current.GetObject(1);
-		@object.SetActive(value: true);
-		@object.transform.position = base.transform.position + Vector3.up * 0.75f;
-		@object.transform.parent = base.transform;
+		GameObject heart = EffectManager.current.GetObject(1);
+		heart.SetActive(true);
+		heart.transform.position = transform.position + Vector3.up * 0.75f;
+		heart.transform.parent = transform;
 		DecideArea_ToSettle();
 	}
 
 	private void DecideArea_ToSettle()
 	{
-		Node node = AstarManager.current.NodeFromWorldPoint(base.transform.position);
+		Node node = AstarManager.current.NodeFromWorldPoint(transform.position);
 		if (!node.walkable)
 		{
 			EscapeBuilding(node);
@@ -82,7 +82,7 @@ public class Couple : MonoBehaviour
 		{
 			whereToSettle = tile;
 			MapManager.current.Tiles_settleAble.Remove(whereToSettle.PointPos);
-			PathRequestManager.RequestPath(base.transform.position, whereToSettle.transform.position, OnPathFound);
+			PathRequestManager.RequestPath(transform.position, whereToSettle.transform.position, OnPathFound);
 		}
 		else
 		{
@@ -93,7 +93,7 @@ public class Couple : MonoBehaviour
 
 	public void OnPathFound(Vector3[] newPath, bool pathSuccessful)
 	{
-		if (base.gameObject.activeSelf)
+		if (gameObject.activeSelf)
 		{
 			// A wander to this node or the next gives no waypoints (the target is left out): pick again.
 			if (pathSuccessful && (newPath.Length > 0 || whereToSettle != null))
@@ -120,11 +120,11 @@ public class Couple : MonoBehaviour
 
 	private void EscapeBuilding(Node currentNode)
 	{
-		if (base.gameObject.activeSelf)
+		if (gameObject.activeSelf)
 		{
-			int num = currentNode.gridX - currentNode.gridX % 5;
-			int num2 = currentNode.gridY - currentNode.gridY % 5;
-			Node node = AstarManager.current.Grid[num, num2];
+			int cornerX = currentNode.gridX - currentNode.gridX % AstarManager.current.gridCount_TileEdge;
+			int cornerY = currentNode.gridY - currentNode.gridY % AstarManager.current.gridCount_TileEdge;
+			Node node = AstarManager.current.Grid[cornerX, cornerY];
 			path.Clear();
 			path.Add(node.worldPosition);
 			coroutine_FollowPath = FollowPath();
@@ -135,12 +135,12 @@ public class Couple : MonoBehaviour
 	private IEnumerator FollowPath()
 	{
 		Vector3 currentWaypoint = path[0];
-		float angle = AstarManager.current.getRotateAngle(base.transform.position, currentWaypoint);
+		float angle = AstarManager.current.getRotateAngle(transform.position, currentWaypoint);
 		husband.Rotate(angle);
 		wife.Rotate(angle);
 		while (true)
 		{
-			if (base.transform.position == currentWaypoint)
+			if (transform.position == currentWaypoint)
 			{
 				targetIndex++;
 				if (targetIndex >= path.Count)
@@ -149,12 +149,12 @@ public class Couple : MonoBehaviour
 				}
 				Vector3 nextWaypoint = path[targetIndex];
 				angle = AstarManager.current.getRotateAngle(currentWaypoint, nextWaypoint);
-				Rotate(AstarManager.current.getRotateAngle(currentWaypoint, nextWaypoint));
+				Rotate(angle);
 				husband.Rotate(angle);
 				wife.Rotate(angle);
 				currentWaypoint = nextWaypoint;
 			}
-			base.transform.position = Vector3.MoveTowards(base.transform.position, currentWaypoint, HGManager.current.Speed * Time.deltaTime);
+			transform.position = Vector3.MoveTowards(transform.position, currentWaypoint, HGManager.current.Speed * Time.deltaTime);
 			yield return null;
 		}
 		StopMove();
@@ -162,8 +162,8 @@ public class Couple : MonoBehaviour
 
 	private void Rotate(float angle)
 	{
-		husband.transform.localPosition = new Vector3(0f - Mathf.Sin(angle), Mathf.Cos(angle), 0f) * coupleRadius;
-		wife.transform.localPosition = new Vector3(Mathf.Sin(angle), 0f - Mathf.Cos(angle), 0f) * coupleRadius;
+		husband.transform.localPosition = new Vector3(-Mathf.Sin(angle), Mathf.Cos(angle), 0f) * coupleRadius;
+		wife.transform.localPosition = new Vector3(Mathf.Sin(angle), -Mathf.Cos(angle), 0f) * coupleRadius;
 	}
 
 	private void StopMove()
@@ -233,13 +233,13 @@ public class Couple : MonoBehaviour
 
 	private void PoolCoupleObject()
 	{
-		GameObject gameObject = base.transform.GetChild(base.transform.childCount - 1).gameObject;
-		EffectManager.current.PoolObject(gameObject);
+		GameObject heart = transform.GetChild(transform.childCount - 1).gameObject;
+		EffectManager.current.PoolObject(heart);
 		SpiritManager.current.Couple_activated.Remove(number);
 		husband = null;
 		wife = null;
 		whereToSettle = null;
 		path.Clear();
-		ObjectPoolManager.current.PoolObject(base.gameObject);
+		ObjectPoolManager.current.PoolObject(gameObject);
 	}
 }

@@ -180,10 +180,10 @@ public class HG : MonoBehaviour {
 
 		if(ifDeath || ifCouple || ifInfected) return;
 
-		int ranX = (astar.currentNode.gridX - astar.currentNode.gridX % 5);
-		int ranY = (astar.currentNode.gridY - astar.currentNode.gridY % 5);
+		int cornerX = (astar.currentNode.gridX - astar.currentNode.gridX % AstarManager.current.gridCount_TileEdge);
+		int cornerY = (astar.currentNode.gridY - astar.currentNode.gridY % AstarManager.current.gridCount_TileEdge);
 
-		astar.targetNode = AstarManager.current.Grid [ranX, ranY];
+		astar.targetNode = AstarManager.current.Grid [cornerX, cornerY];
 		astar.path.Clear ();
 		astar.path.Add (astar.targetNode.worldPosition);
 

@@ -82,7 +82,7 @@ public class Spirit_Gold : MonoBehaviour {
 
 		SoundManager.current.Sound_efx_inGame_play(ReaperManager.current.getReaper.aud, 8);
 		// Reward is 5 + 5 × level: 10 at level 1, 15 at level 2.
-		InterfaceManager.current.Add_soulBottle_stack_boss((5 + 5 * level));
+		InterfaceManager.current.Add_soulBottle_stack_boss(5 + 5 * level);
 		EndingManager.current.Change_gold_catch();
 		UIManager_PlayScene.current.Print_message(13);
 
