@@ -115,7 +115,7 @@ public class Crack : MonoBehaviour {
             {
                 Point point = connectedTiles[j];
                 MapManager.current.Tiles_moveAble.Add(point);
-                if (MapManager.current.getTiles[point.X, point.Y].Type == 0)
+                if (MapManager.current.getTiles[point.X, point.Y].Type == (int)TILETYPE.EMPTY)
                 {
                     MapManager.current.Tiles_settleAble.Add(point);
                 }

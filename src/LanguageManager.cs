@@ -49,16 +49,16 @@ public class LanguageManager : MonoBehaviour {
         {
             switch (languagecode)
             {
-                case 0:
+                case (int)LANGUAGECODE.KOR:
                     tap_string = "화면을 클릭해주세요";
                     break;
-                case 1:
+                case (int)LANGUAGECODE.ENG:
                     tap_string = "TAP TO START";
                     break;
-                case 2:
+                case (int)LANGUAGECODE.ZH_CN:
                     tap_string = "点击开始";
                     break;
-                case 3:
+                case (int)LANGUAGECODE.ZH_TW:
                     tap_string = "點擊開始";
                     break;
             }
@@ -83,7 +83,7 @@ public class LanguageManager : MonoBehaviour {
         {
             switch (languagecode)
             {
-                case 0:
+                case (int)LANGUAGECODE.KOR:
                     reward_string = "보상받기";
                     question_string[0] = "영혼구슬을 만드시겠습니까?";
                     question_string[1] = "영혼의 병을 업그레이드하시겠습니까?";
@@ -286,7 +286,7 @@ public class LanguageManager : MonoBehaviour {
                     advice_string.Add("황금영혼은 잡을 때마다 더욱 빨라지며, 섬의 주인을 피해 순간이동을 합니다");
                 
                     break;
-                case 1:
+                case (int)LANGUAGECODE.ENG:
                     reward_string = "REWARD";
                     question_string[0] = "Do you want to make soulballs?";
                     question_string[1] = "Do you want to upgrade soulbottle?";
@@ -488,7 +488,7 @@ public class LanguageManager : MonoBehaviour {
                     advice_string.Add("Catching golden spirit, could get additional soulballs and large amount of souls");
                     advice_string.Add("Golden spirit becomes faster at every spawn, even teleports to escape from the landlord");
                     break;
-                case 2:
+                case (int)LANGUAGECODE.ZH_CN:
                     reward_string = "奖励";
                     question_string[0] = "是否要创造魂珠？";
                     question_string[1] = "是否要更新魂瓶？";
@@ -690,7 +690,7 @@ public class LanguageManager : MonoBehaviour {
                     advice_string.Add("若捕捉黄金幽灵，可以获得更多的魂珠和灵魂");
                     advice_string.Add("每次捕捉黄金灵魂，都会变得更快，躲避岛屿主人并瞬间移动");
                     break;
-                case 3:
+                case (int)LANGUAGECODE.ZH_TW:
                     reward_string = "獎勵";
                     question_string[0] = "是否要創造魂珠？";
                     question_string[1] = "是否要更新魂瓶？";
@@ -908,7 +908,7 @@ public class LanguageManager : MonoBehaviour {
         {
             switch (languagecode)
             {
-                case 0:
+                case (int)LANGUAGECODE.KOR:
                     texts_play.Add("남");
                     texts_play.Add("여");
                     texts_play.Add("봉인");
@@ -984,7 +984,7 @@ public class LanguageManager : MonoBehaviour {
                     texts_message[13] = "황금영혼을 잡았습니다.";
                     texts_message[14] = "인구가 한계치를 넘었습니다.\n재앙이 시작됩니다.";
                     break;
-                case 1:
+                case (int)LANGUAGECODE.ENG:
                     texts_play.Add("Male");
                     texts_play.Add("Female");
                     texts_play.Add("Seal");
@@ -1060,7 +1060,7 @@ public class LanguageManager : MonoBehaviour {
                     texts_message[13] = "You've catched golden spirit";
                     texts_message[14] = "The population has exceeded the limit.\nNow disaster begins";
                     break;
-                case 2:
+                case (int)LANGUAGECODE.ZH_CN:
                     texts_play.Add("男");
                     texts_play.Add("女");
                     texts_play.Add("封印");
@@ -1136,7 +1136,7 @@ public class LanguageManager : MonoBehaviour {
                     texts_message[13] = "捕捉了黄金灵魂";
                     texts_message[14] = "人口超过了限值，灾难开始了";
                     break;
-                case 3:
+                case (int)LANGUAGECODE.ZH_TW:
                     texts_play.Add("男");
                     texts_play.Add("女");
                     texts_play.Add("封印");
@@ -1223,7 +1223,7 @@ public class LanguageManager : MonoBehaviour {
         {
             switch(languagecode)
             {
-                case 0:
+                case (int)LANGUAGECODE.KOR:
                     msglist.Add("주인님 또 섬에 인간들을 데려오셨군요!");
                     msglist.Add("여기가 처음이시라고요? 그럴리가 없는데...");
                     msglist.Add("일단 설명해드릴게요. 잘 들으세요!");
@@ -1251,7 +1251,7 @@ public class LanguageManager : MonoBehaviour {
                     msglist.Add("부디 이번에는 인간들과 오래오래 행복하시길 빌어요...");
                     break;
 
-                case 1:
+                case (int)LANGUAGECODE.ENG:
                     msglist.Add("You brought another live human to the island, master");
                     msglist.Add("Can't you remember? Nonsense...");
                     msglist.Add("Then let me tell you about some tips. Listen carefully!");
@@ -1280,7 +1280,7 @@ public class LanguageManager : MonoBehaviour {
 
                     break;
 
-                case 2:
+                case (int)LANGUAGECODE.ZH_CN:
                     msglist.Add("主人，又将人类带到了岛屿上");
                     msglist.Add("您是第一次来这里？不可能吧");
                     msglist.Add("首先让我向您说明一下，请认真听");
@@ -1308,7 +1308,7 @@ public class LanguageManager : MonoBehaviour {
                     msglist.Add("真心希望这次能够与人类幸福长久");
                     break;
 
-                case 3:
+                case (int)LANGUAGECODE.ZH_TW:
                     msglist.Add("主人，又將人類帶到了島嶼上");
                     msglist.Add("您是第壹次來這裏？不可能吧");
                     msglist.Add("首先讓我向您說明壹下，請認真聽");

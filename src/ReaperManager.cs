@@ -189,19 +189,17 @@ public class ReaperManager : MonoBehaviour {
 	}
 
 	void Init_activeSkill () {
-		// nowAppliedActiveSkill := 0 BLINK, 1 SPEEDUP, 2 FEAST, 3 TIMEPAUSE
-
 		switch (nowAppliedActiveSkill) {
-		case 0: // BLINK : strcutre 10 ~ 8 level 1~5, *level*0.5
-			cooldown_ori = 10.5f - ((float)nowAppliedActiveSkill_level*0.5f);
+		case (int)PreferenceManager.ActiveSkillType.BLINK: // structure 10 ~ 8 level 1~5, *level*0.5
+			cooldown_ori = 10.5f - (nowAppliedActiveSkill_level*0.5f);
 			break;
-		case 1: // SPEEDUP : structure 20 fixed
+		case (int)PreferenceManager.ActiveSkillType.SPEEDUP: // structure 20 fixed
 			cooldown_ori = 20;
 			break;
-		case 2: // FEAST : structure 15 fixed
+		case (int)PreferenceManager.ActiveSkillType.FEAST: // structure 15 fixed
 			cooldown_ori = 15;
 			break;
-		case 3: // TIMEPAUSE : structure 30 fixed
+		case (int)PreferenceManager.ActiveSkillType.TIMEPAUSE: // structure 30 fixed
 			cooldown_ori = 30;
 			break;
 		}

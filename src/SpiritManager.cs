@@ -245,10 +245,10 @@ public class SpiritManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only tiles of Type 1 catch fire; a spirit reaching any other tile does nothing.
+	/// Only building tiles catch fire; a spirit reaching any other tile does nothing.
 	/// </summary>
 	public void Fire_Arson(Point target_point) {
-		if(MapManager.current.getTiles[target_point.X, target_point.Y].Type == 1) MapManager.current.getTiles[target_point.X, target_point.Y].Fire();
+		if(MapManager.current.getTiles[target_point.X, target_point.Y].Type == (int)TILETYPE.BUILDING) MapManager.current.getTiles[target_point.X, target_point.Y].Fire();
 	}
 
 	public void Stop () {

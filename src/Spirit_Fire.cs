@@ -39,7 +39,7 @@ public class Spirit_Fire : Spirit {
 			}
 			else break;
 		}
-		// Arrival does not guarantee a fire: Fire_Arson only ignites tiles of Type 1.
+		// Arrival does not guarantee a fire: Fire_Arson only ignites building tiles.
 		SpiritManager.current.Fire_Arson(fire_target);
 		Invoke("startMoveAround", SpiritManager.current.WaitingTime);
 	}

@@ -30,20 +30,20 @@ public class TitleManager : MonoBehaviour {
         }
         else
         {
-            LanguageManager.languagecode = 1;
+            LanguageManager.languagecode = (int)LANGUAGECODE.ENG;
             switch (Application.systemLanguage)
             {
                 case SystemLanguage.Korean:
-                    LanguageManager.languagecode = 0;
+                    LanguageManager.languagecode = (int)LANGUAGECODE.KOR;
                     break;
                 case SystemLanguage.English:
-                    LanguageManager.languagecode = 1;
+                    LanguageManager.languagecode = (int)LANGUAGECODE.ENG;
                     break;
                 case SystemLanguage.ChineseSimplified:
-                    LanguageManager.languagecode = 2;
+                    LanguageManager.languagecode = (int)LANGUAGECODE.ZH_CN;
                     break;
                 case SystemLanguage.ChineseTraditional:
-                    LanguageManager.languagecode = 3;
+                    LanguageManager.languagecode = (int)LANGUAGECODE.ZH_TW;
                     break;
                 default:
                     break;

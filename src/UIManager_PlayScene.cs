@@ -135,7 +135,7 @@ public class UIManager_PlayScene : MonoBehaviour
     }
     public void Synchronize_crack()
     {
-        crack_text.text = MapManager.current.Society_level + "/" + 10;
+        crack_text.text = MapManager.current.Society_level + "/" + MapManager.current.Society_level_levelLimit;
     }
     public void Synchronize_house()
     {

@@ -16,7 +16,7 @@ public class MainMenuTests
     /// balls (as a play leaves them), and returns the save folder.</summary>
     static string Menu(int souls = 0, int balls = 0, Action<DataManager_MainScene> edit = null)
     {
-        LanguageManager.languagecode = 1;
+        LanguageManager.languagecode = (int)LANGUAGECODE.ENG;
         string folder = Play.Start(2);
         Play.Run("wait 0.04");
         Data.SoulBottle_current.soulBottle_stack = souls;
@@ -49,7 +49,7 @@ public class MainMenuTests
     [Fact]
     public void FirstStartWritesTheDefaultsNextStartReadsThemBackAndAForeignTypeIsRefused()
     {
-        LanguageManager.languagecode = 1;
+        LanguageManager.languagecode = (int)LANGUAGECODE.ENG;
         string folder = Play.Start(2);
         Assert.False(File.Exists(Path.Combine(folder, "data.dat")));
         Play.Run("wait 0.04");
@@ -257,10 +257,10 @@ public class MainMenuTests
         Press("Apply_language_change", 0);
         Play.Run("wait 3.5", "tap 360 640", "wait 0.04");
         Assert.Equal(("한국어", "아이템 없음"), (UI.language_change_text.text, UI.item_apply_text.text));
-        LanguageManager.languagecode = 1;
+        LanguageManager.languagecode = (int)LANGUAGECODE.ENG;
         Reload(folder);
-        Assert.Equal(0, LanguageManager.languagecode);
-        LanguageManager.languagecode = 1;
+        Assert.Equal((int)LANGUAGECODE.KOR, LanguageManager.languagecode);
+        LanguageManager.languagecode = (int)LANGUAGECODE.ENG;
     }
 
     [Fact]

@@ -14,7 +14,7 @@ public class MapRuleTests
 
     static void Start(bool tutorial = false)
     {
-        LanguageManager.languagecode = 1;
+        LanguageManager.languagecode = (int)LANGUAGECODE.ENG;
         TutorialManager_PlayScene.ifTutorial = tutorial;
         Play.Start(3);
         Play.Run("wait 0.04");

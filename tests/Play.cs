@@ -25,7 +25,7 @@ public static class Play
     /// <summary>Starts the play in English outside the tutorial, from the save the menu writes (edited), or none.</summary>
     public static void StartPlay(Action<DataManager_MainScene> save = null)
     {
-        LanguageManager.languagecode = 1;
+        LanguageManager.languagecode = (int)LANGUAGECODE.ENG;
         TutorialManager_PlayScene.ifTutorial = false;
         string folder = null;
         if (save != null)

@@ -21,7 +21,7 @@ public class TitleLoadingTests
         CultureInfo.CurrentUICulture = new CultureInfo("zh-TW");
         Play.Start(0);
         Play.Run("wait 1");
-        Assert.Equal(3, LanguageManager.languagecode);
+        Assert.Equal((int)LANGUAGECODE.ZH_TW, LanguageManager.languagecode);
         Play.Run("wait 5.5", "tap 360 640", "wait 2.5");
         Assert.NotNull(Object.FindObjectOfType(typeof(TitleManager)));
         Play.Run("tap 360 640", "wait 2.5");
@@ -38,12 +38,12 @@ public class TitleLoadingTests
         using (var file = File.Create(Path.Combine(folder, "data.dat")))
         {
 #pragma warning disable SYSLIB0011
-            new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(file, new SaveData { languageCode = 2 });
+            new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(file, new SaveData { languageCode = (int)LANGUAGECODE.ZH_CN });
 #pragma warning restore SYSLIB0011
         }
         Play.Start(0, folder);
         Play.Run("wait 8.5", "tap 360 640", "wait 2.5");
-        Assert.Equal(2, LanguageManager.languagecode);
+        Assert.Equal((int)LANGUAGECODE.ZH_CN, LanguageManager.languagecode);
         Assert.False(TutorialManager_PlayScene.ifTutorial);
         Assert.Equal(2, LoadingManager.sceneNum);
     }
@@ -51,7 +51,7 @@ public class TitleLoadingTests
     [Fact]
     public void LoadingFillsItsBarThenATapEntersTheChosenScene()
     {
-        LanguageManager.languagecode = 2;
+        LanguageManager.languagecode = (int)LANGUAGECODE.ZH_CN;
         LoadingManager.sceneNum = 99;
         bool entered = false;
         UnityEngine.SceneManagement.SceneManager.AddScene(99, "probe", () => entered = true);

@@ -148,7 +148,7 @@ public class TutorialTests : IDisposable
     /// <summary>The tutorial play with its first seal open, its artifact taken and time running.</summary>
     static void FirstSealOpen()
     {
-        LanguageManager.languagecode = 1;
+        LanguageManager.languagecode = (int)LANGUAGECODE.ENG;
         TutorialManager_PlayScene.ifTutorial = true;
         Play.Start(3);
         Play.Run("wait 0.04");
