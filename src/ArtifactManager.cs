@@ -51,7 +51,7 @@ public class ArtifactManager : MonoBehaviour
                 // The upper bound shrinks along with the list, so x is always a valid index and no
                 // number is drawn twice. Example: if x is 4 on the first pass, 4 is removed and
                 // the second pass picks from the 16 values that remain.
-                int x = UnityEngine.Random.Range(0, 17 - i);
+                int x = Random.Range(0, 17 - i);
                 reveal_num[i] = alldata[x];
                 // Remove works by value, which finds the right entry because the list holds
                 // distinct numbers.

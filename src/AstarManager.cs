@@ -47,7 +47,7 @@ public class AstarManager : MonoBehaviour {
         Vector3 x = new Vector3(tilesize * Mathf.Cos(radangle), 0, 0);
         // The half-step offset along x centres each node inside the cell that NodeFromWorldPoint
         // floors to.
-        Vector3 zerowo = transform.position + x;
+        Vector3 origin = transform.position + x;
 
         // The probe radius for walkability; with tilesize 0.5 and angle 30 it is 0.433 times 0.25
         // divided by 2, about 0.054.
@@ -57,10 +57,7 @@ public class AstarManager : MonoBehaviour {
 		for (int i=0;i<GridSizeX;i++)
 			for (int j=0;j<GridSizeY;j++) {
 
-                float x_float = i;
-                float y_float = j;
-
-                Vector3 dot = zerowo + x_float * xPlus + y_float * yPlus;
+                Vector3 dot = origin + i * xPlus + j * yPlus;
                 bool walkAble = !(Physics2D.OverlapCircle(dot, r, unwalkableMask));
                 grid[i,j] = new Node(walkAble, dot, i, j);
 			}
@@ -157,8 +154,7 @@ public class AstarManager : MonoBehaviour {
         {
             for (int y = 0; y < gridCount_TileEdge; y++)
             {
-                Point temp = new Point(bottomLeftPoint.X + x, bottomLeftPoint.Y + y);
-                ans[x, y] = temp;
+                ans[x, y] = new Point(bottomLeftPoint.X + x, bottomLeftPoint.Y + y);
             }
         }
         return ans;

@@ -27,17 +27,15 @@ public class CameraManager : MonoBehaviour {
 
 
     void Start(){
-        int a = cam.pixelWidth;
-        int b = cam.pixelHeight;
-        camera_pixelRef = new Vector2(a,b);
+        camera_pixelRef = new Vector2(cam.pixelWidth, cam.pixelHeight);
     }
 
     void Follow()
     {
-        Vector3 temp = new Vector3(Reaper.transform.position.x, Reaper.transform.position.y, cam.transform.position.z); 
-        if (Vector3.Magnitude(this.transform.position - temp) > 0)
+        Vector3 target = new Vector3(Reaper.transform.position.x, Reaper.transform.position.y, cam.transform.position.z); 
+        if (Vector3.Magnitude(this.transform.position - target) > 0)
         {
-            this.transform.position = Vector3.Lerp(this.transform.position, temp, Time.unscaledDeltaTime * Speed);
+            this.transform.position = Vector3.Lerp(this.transform.position, target, Time.unscaledDeltaTime * Speed);
         }
     }
         
@@ -48,18 +46,17 @@ public class CameraManager : MonoBehaviour {
 
 
     Vector2[] camera_get_screenArea(){
-        Vector2 temp_leftLower = cam.ScreenToWorldPoint(Vector2.zero);
-        Vector2 temp_rightUpper = cam.ScreenToWorldPoint(camera_pixelRef);		
-        Vector2[] temp = {temp_leftLower,temp_rightUpper};
-        return temp; 
+        Vector2 leftLower = cam.ScreenToWorldPoint(Vector2.zero);
+        Vector2 rightUpper = cam.ScreenToWorldPoint(camera_pixelRef);
+        return new Vector2[] {leftLower, rightUpper};
     }
 
 
     public bool camera_inScreen_judge(Vector3 pos){
-        Vector2[] temp = camera_get_screenArea();
+        Vector2[] area = camera_get_screenArea();
         Vector2 pos2d = pos;
-        if(pos2d.x>=temp[0].x && pos2d.y>=temp[0].y){
-            if(pos2d.x<=temp[1].x && pos2d.y<=temp[1].y){
+        if(pos2d.x>=area[0].x && pos2d.y>=area[0].y){
+            if(pos2d.x<=area[1].x && pos2d.y<=area[1].y){
                 return true;
             }
             else{return false;}

@@ -26,20 +26,20 @@ public class ChallengeManager : MonoBehaviour {
         goldCatch = EndingManager.current.gold_catch;
     }
 
-    public void Synchronize_data(Challenge temp)
+    public void Synchronize_data(Challenge challenge)
     {
-        if(EndingManager.current.final){temp.JudgeClear(0, -1, -1);}
-        if(male){temp.JudgeClear(1, -1, -1);}
-        if(female){temp.JudgeClear(2, -1, -1);}
-        temp.JudgeClear(3, 0, house);
-        temp.JudgeClear(4, 0, goldCatch);
-        temp.JudgeClear(5, 0, soulEat);
-        temp.JudgeClear(6, 0, water);
-        temp.JudgeClear(7, 0, fire);
-        temp.JudgeClear(8, 0, plague);
-        temp.JudgeClear(9, 0, evil);
+        if(EndingManager.current.final){challenge.JudgeClear(0, -1, -1);}
+        if(male){challenge.JudgeClear(1, -1, -1);}
+        if(female){challenge.JudgeClear(2, -1, -1);}
+        challenge.JudgeClear(3, 0, house);
+        challenge.JudgeClear(4, 0, goldCatch);
+        challenge.JudgeClear(5, 0, soulEat);
+        challenge.JudgeClear(6, 0, water);
+        challenge.JudgeClear(7, 0, fire);
+        challenge.JudgeClear(8, 0, plague);
+        challenge.JudgeClear(9, 0, evil);
         Debug.Log(InterfaceManager.current.SoulBottle_stack);
-        temp.JudgeClear(10, InterfaceManager.current.SoulBottle_stack, -1);
+        challenge.JudgeClear(10, InterfaceManager.current.SoulBottle_stack, -1);
     }
 
     public void Add_house_challenge()

@@ -148,8 +148,8 @@ public class Crack : MonoBehaviour {
         if (EndingManager.current.notend && !opened && col.gameObject.layer == (int)LAYERS.REAPER && openable) { //리퍼가 균열에 닿으면 열린다.
             this.InitOpen();
         } else if (col.gameObject.layer == (int)LAYERS.MALE || col.gameObject.layer == (int)LAYERS.FEMALE) {	//아이가 닿으면 바로 죽는다.
-			int gender = ObjectPoolManager.current.object_nameToInt(col.name);
-			HGManager.current.getHG[gender].Die(false);
+			int objectNum = ObjectPoolManager.current.object_nameToInt(col.name);
+			HGManager.current.getHG[objectNum].Die(false);
 		}
     }
    

@@ -33,15 +33,15 @@ public class DataManager_PlayScene : MonoBehaviour
         {
             BinaryFormatter bf = new BinaryFormatter();
             using FileStream file = File.Open(Application.persistentDataPath + "/data.dat", FileMode.Open);
-            SaveData temp = (SaveData)bf.Deserialize(file);
+            SaveData data = (SaveData)bf.Deserialize(file);
             
-            SoulBottle bottle = temp.soulBottle_saveData;
+            SoulBottle bottle = data.soulBottle_saveData;
             InterfaceManager.current.Init_soulBottle(bottle.soulBottle_level, bottle.soulBottle_stack, bottle.soulBottle_max);
-            CharacterSkin skin = temp.characterSkin_saveData;
+            CharacterSkin skin = data.characterSkin_saveData;
             ReaperManager.current.Init_skin(skin.nowAppliedSkin);
-            Skill skill = temp.skill_saveData;
+            Skill skill = data.skill_saveData;
             ReaperManager.current.Init_skill(skill.passiveSkill_level, skill.nowAppliedActiveSkill, skill.activeSkill_level[skill.nowAppliedActiveSkill]);
-            Inventory item = temp.inventory_saveData;
+            Inventory item = data.inventory_saveData;
             switch(item.nowAppliedItem)
             {
                 case 0:         //검
@@ -70,14 +70,14 @@ public class DataManager_PlayScene : MonoBehaviour
         {
             BinaryFormatter bf = new BinaryFormatter();
             using FileStream file = File.Open(Application.persistentDataPath + "/data.dat", FileMode.Open);
-            SaveData temp = (SaveData)bf.Deserialize(file);
-            this.soulBottle_current = temp.soulBottle_saveData;
-            this.soulBall_current = temp.soulBall_saveData;
-            this.inventory_current = temp.inventory_saveData;
-            this.characterSkin_current = temp.characterSkin_saveData;
-            this.skill_current = temp.skill_saveData;
-            this.highScores_current = temp.highScores_saveData;
-            this.challenges_current = temp.challenge_saveData;
+            SaveData data = (SaveData)bf.Deserialize(file);
+            this.soulBottle_current = data.soulBottle_saveData;
+            this.soulBall_current = data.soulBall_saveData;
+            this.inventory_current = data.inventory_saveData;
+            this.characterSkin_current = data.characterSkin_saveData;
+            this.skill_current = data.skill_saveData;
+            this.highScores_current = data.highScores_saveData;
+            this.challenges_current = data.challenge_saveData;
 
             inventory_current.nowAppliedItem = 5;
             Debug.Log(soulBall_current.soulBall_num + " 1st");
@@ -95,16 +95,16 @@ public class DataManager_PlayScene : MonoBehaviour
     {
         BinaryFormatter bf = new BinaryFormatter();
         FileStream file = File.Create(Application.persistentDataPath + "/data.dat");
-        SaveData temp = new SaveData();
-        temp.soulBottle_saveData = this.soulBottle_current;
-        temp.soulBall_saveData = this.soulBall_current;
-        temp.inventory_saveData = this.inventory_current;
-        temp.characterSkin_saveData = this.characterSkin_current;
-        temp.skill_saveData = this.skill_current;
-        temp.highScores_saveData = this.highScores_current;
-        temp.challenge_saveData = this.challenges_current;
-        temp.languageCode = LanguageManager.languagecode;
-        bf.Serialize(file, temp);
+        SaveData data = new SaveData();
+        data.soulBottle_saveData = this.soulBottle_current;
+        data.soulBall_saveData = this.soulBall_current;
+        data.inventory_saveData = this.inventory_current;
+        data.characterSkin_saveData = this.characterSkin_current;
+        data.skill_saveData = this.skill_current;
+        data.highScores_saveData = this.highScores_current;
+        data.challenge_saveData = this.challenges_current;
+        data.languageCode = LanguageManager.languagecode;
+        bf.Serialize(file, data);
         file.Close();
     }
 }

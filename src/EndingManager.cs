@@ -76,8 +76,7 @@ public class EndingManager : MonoBehaviour
         ReaperManager.current.getReaper.Consume.enabled = false;
         notend = false;
         int mapLevel = MapManager.current.Society_level;
-        float tempscore =  ((float)mapLevel * (float)(soul_eat + population_cumulative)) * (1.0f + (float)population_most/(float)Check.getHumanMax[9]);
-        score = (int)tempscore;
+        score = (int)((mapLevel * (float)(soul_eat + population_cumulative)) * (1.0f + (float)population_most/Check.getHumanMax[9]));
         date = DateTime.Now.ToString();
 
         StartCoroutine(UIManager_PlayScene.current.effect_fadeOut());

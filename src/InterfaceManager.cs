@@ -61,19 +61,19 @@ public class InterfaceManager : MonoBehaviour {
 
     public void Add_soulBottle_stack()
     {
-        int rand;
-        if(applyitem){rand = 25;}
-        else{rand = 5;}
+        int doubleChance;
+        if(applyitem){doubleChance = 25;}
+        else{doubleChance = 5;}
 
-        int temp = 0;
-        if (UnityEngine.Random.Range(0, 100) < rand ){
-            temp = 2;
+        int souls = 0;
+        if (Random.Range(0, 100) < doubleChance ){
+            souls = 2;
             }        
         else{
-            temp = 1;}
-        this.soulBottle_stack += temp;
+            souls = 1;}
+        this.soulBottle_stack += souls;
         EndingManager.current.Change_soul_eat(1);
-        ChallengeManager.current.addSoulEat(temp);
+        ChallengeManager.current.addSoulEat(souls);
 
         if (this.soulBottle_stack > this.soulBottle_max)
         {

@@ -63,8 +63,8 @@ public class Lake : MonoBehaviour {
             {
                 col.transform.position = this.transform.position + getVictimPos();
                 
-                int gender = ObjectPoolManager.current.object_nameToInt(col.name);
-                HGManager.current.getHG[gender].Die(true);
+                int objectNum = ObjectPoolManager.current.object_nameToInt(col.name);
+                HGManager.current.getHG[objectNum].Die(true);
             }
         }
     }
@@ -90,7 +90,7 @@ public class Lake : MonoBehaviour {
                 radius = 0.8f;
                 break;
         }
-        float rand = UnityEngine.Random.Range(0 , 2 * Mathf.PI);
-        return new Vector3(radius * Mathf.Cos(rand), radius * Mathf.Sin(rand));
+        float angle = Random.Range(0 , 2 * Mathf.PI);
+        return new Vector3(radius * Mathf.Cos(angle), radius * Mathf.Sin(angle));
     }
 }

@@ -45,18 +45,18 @@ public class ObjectPoolManager : MonoBehaviour {
             container.transform.parent = transform;
         }
         pooledObjects = new List<GameObject>[prefabs.Length];
-        int num = 0;
+        int index = 0;
         foreach(GameObject prefab in prefabs)
         {
-            pooledObjects[num] = new List<GameObject>();
+            pooledObjects[index] = new List<GameObject>();
 
             int bufferAmount;
 
             // Example: with three prefabs and an amountToBuffer of length 2, the third prefab gets
             // defaultBufferAmount, which is 10 unless set otherwise in the Inspector.
-            if (num < amountToBuffer.Length)
+            if (index < amountToBuffer.Length)
             {
-                bufferAmount = amountToBuffer[num];
+                bufferAmount = amountToBuffer[index];
             }
             else
             {
@@ -69,8 +69,8 @@ public class ObjectPoolManager : MonoBehaviour {
                 // Each name is the instance's index in its pool list, so object_nameToInt can turn
                 // the name back into that index.
                 newObj.name = "" + i;
-                pooledObjects[num].Add(newObj);
-                // Deactivates the new instance and parents it under container num.
+                pooledObjects[index].Add(newObj);
+                // Deactivates the new instance and parents it under container index.
                 PoolObject(newObj);
 
                 // The layer decides which manager learns about the instance. The boss cases assign
@@ -115,7 +115,7 @@ public class ObjectPoolManager : MonoBehaviour {
 
                 }
             }
-            num++;
+            index++;
         }
     }
 

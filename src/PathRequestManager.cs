@@ -10,7 +10,7 @@ using UnityEngine;
 
 public class PathRequestManager : MonoBehaviour {
 
-	PathRequestManager.PathRequest currentPathRequest;
+	PathRequest currentPathRequest;
 
 	public static PathRequestManager instance;
 	public Pathfinding pathfinding;

@@ -129,10 +129,10 @@ public class Reaper : MonoBehaviour {
 
 		ReaperManager.current.MoveAble = false;
 		SoundManager.current.Sound_efx_inGame_play (aud, (int)SoundManager.SoundEFX_inGameList.hit_knockback);
-		Vector3 whereToGo = this.transform.position - knockback_from.position;
-		whereToGo.Normalize ();
+		Vector3 direction = this.transform.position - knockback_from.position;
+		direction.Normalize ();
 
-		body.AddForce ((Vector2)whereToGo * Boss_Water_Lanton.KnockBackForce);
+		body.AddForce ((Vector2)direction * Boss_Water_Lanton.KnockBackForce);
 
 		StartCoroutine (KnockBack_onProgress(level));
 	}
@@ -223,7 +223,7 @@ public class Reaper : MonoBehaviour {
 		ReaperManager.current.Speed = BuffManager.current.Reaper_Speed.TempMod (0.3f, 1.2f + ReaperManager.current.NowAppliedActiveSkill_level * 0.1f);
 
 		int speeduptimer = ReaperManager.current.NowAppliedActiveSkill_level + 4;
-		Invoke ("SpeedUp_back", (float)speeduptimer);
+		Invoke ("SpeedUp_back", speeduptimer);
 
 		StartCoroutine ("SpeedUp_control");
 
@@ -262,22 +262,22 @@ public class Reaper : MonoBehaviour {
 
 	IEnumerator Feast_onProgress() {
 		cooldown = 0;
-		float temp = 0.434f * (2f + ReaperManager.current.Consume_bounds * (0.625f + ReaperManager.current.NowAppliedActiveSkill_level * 0.375f));
+		float fullScale = 0.434f * (2f + ReaperManager.current.Consume_bounds * (0.625f + ReaperManager.current.NowAppliedActiveSkill_level * 0.375f));
 		ui_feastAbleArea.enabled = true;
 
 		while (ReaperManager.current.Skill_useAble) {
-			cooldown += Time.deltaTime * temp;
+			cooldown += Time.deltaTime * fullScale;
 			ui_feastAbleArea.rectTransform.localScale = Vector3.one * cooldown;
 
-			if (cooldown > temp) {
-				cooldown = temp;
+			if (cooldown > fullScale) {
+				cooldown = fullScale;
 				break;
 			}
 
 			yield return null;
 		}
 
-		yield return new WaitForSeconds ((float)(ReaperManager.current.NowAppliedActiveSkill_level + 2));
+		yield return new WaitForSeconds (ReaperManager.current.NowAppliedActiveSkill_level + 2);
 		Feast_execute ();
 	}
 

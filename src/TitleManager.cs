@@ -23,8 +23,8 @@ public class TitleManager : MonoBehaviour {
             BinaryFormatter bf = new BinaryFormatter();
             using FileStream file = File.Open(Application.persistentDataPath + "/data.dat", FileMode.Open);
             
-            SaveData temp = (SaveData)bf.Deserialize(file);
-            LanguageManager.languagecode = temp.languageCode;
+            SaveData data = (SaveData)bf.Deserialize(file);
+            LanguageManager.languagecode = data.languageCode;
 
             file.Close();
         }
@@ -115,8 +115,7 @@ public class TitleManager : MonoBehaviour {
 
             if (yPos >= 900)
             {
-                RectTransform temp = fog_rect[count];
-                temp.localPosition += Vector3.up * 3600;
+                fog_rect[count].localPosition += Vector3.up * 3600;
                 if (count < 3)
                 {
                     count++;

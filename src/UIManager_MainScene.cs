@@ -429,21 +429,21 @@ public class UIManager_MainScene : MonoBehaviour
         SoundManager.current.Sound_efx_ui_play(0);
         if(added == true)
         {
-            int tmp_make_num = soulBall_make_num + 1;
-            int tmp_price = tmp_make_num * soulBall_make_price;
+            int make_num = soulBall_make_num + 1;
+            int price = make_num * soulBall_make_price;
 
-            if (soulBottle_currentStack >= tmp_price)
-                soulBall_make_num = tmp_make_num;
+            if (soulBottle_currentStack >= price)
+                soulBall_make_num = make_num;
             else
                 return;
         }
 
         else
         {
-            int tmp_make_num = soulBall_make_num - 1;
+            int make_num = soulBall_make_num - 1;
 
-            if (tmp_make_num >= 0)
-                soulBall_make_num = tmp_make_num;
+            if (make_num >= 0)
+                soulBall_make_num = make_num;
             else
                 return;
         }
@@ -573,13 +573,13 @@ public class UIManager_MainScene : MonoBehaviour
 
     private int getSkillMinValue()
     {
-        int tmp_num = 10;
+        int min = 10;
         for(int i = 0; i < skill_currentLevel.Length; ++i)
         {
-            if (tmp_num > skill_currentLevel[i])
-                tmp_num = skill_currentLevel[i];
+            if (min > skill_currentLevel[i])
+                min = skill_currentLevel[i];
         }
-        return tmp_num;
+        return min;
     }
 
     //상점 패널에서 아이템 구매 버튼 활성화 판단
@@ -708,14 +708,14 @@ public class UIManager_MainScene : MonoBehaviour
 
     public void Synchronize_challenges(int num)
     {
-        Challenge tmp = DataManager_MainScene.current.Challenge_current;
-        Debug.Log(num + " " + (int)tmp.curlevel[num] + " " + (int)tmp.MaxLevel[num] + " " + tmp.openReward[num] + " " + tmp.isAllCleared(num) + " " + tmp.curcount[num] + " " + tmp.Objective[num]);
+        Challenge challenge = DataManager_MainScene.current.Challenge_current;
+        Debug.Log(num + " " + challenge.curlevel[num] + " " + challenge.MaxLevel[num] + " " + challenge.openReward[num] + " " + challenge.isAllCleared(num) + " " + challenge.curcount[num] + " " + challenge.Objective[num]);
 
-        progress_text[num].text = tmp.curcount[num] + "/" + tmp.Objective[num];
-        reward_text[num].text = tmp.Reward[num].ToString();
+        progress_text[num].text = challenge.curcount[num] + "/" + challenge.Objective[num];
+        reward_text[num].text = challenge.Reward[num].ToString();
 
-        Synchronize_challenges_star(num, (int)tmp.curlevel[num]);
-        if (tmp.isAllCleared(num))
+        Synchronize_challenges_star(num, challenge.curlevel[num]);
+        if (challenge.isAllCleared(num))
         {
             reward[num].SetActive(false);
             progress_text[num].gameObject.SetActive(false);
@@ -723,7 +723,7 @@ public class UIManager_MainScene : MonoBehaviour
         }
         else
         {
-            if (tmp.openReward[num] == false)
+            if (challenge.openReward[num] == false)
                 reward[num].SetActive(false);
             else
                 reward[num].SetActive(true);
@@ -747,9 +747,9 @@ public class UIManager_MainScene : MonoBehaviour
         soulBall_currentNum += DataManager_MainScene.current.Challenge_current.Reward[num];
         soulBall_currentNum_text.text = soulBall_currentNum.ToString();
         DataManager_MainScene.current.Challenge_current.openReward[num] = false;
-        Challenge tmp = DataManager_MainScene.current.Challenge_current;
-        tmp.setNewObject(num);
-        tmp.JudgeClear(num, tmp.curcount[num], -1);
+        Challenge challenge = DataManager_MainScene.current.Challenge_current;
+        challenge.setNewObject(num);
+        challenge.JudgeClear(num, challenge.curcount[num], -1);
         Synchronize_challenges(num);
         Judge_soulBall_make();
         Judge_soulBottle_upgrade();

@@ -119,10 +119,9 @@ public class UIManager_PlayScene : MonoBehaviour
         int stack = InterfaceManager.current.SoulBottle_stack;
         int max = InterfaceManager.current.SoulBottle_max;
 
-        currentBottle_inside.fillAmount = (float)stack / (float)max;
+        currentBottle_inside.fillAmount = (float)stack / max;
 
-        string stack_Str = (stack + "/" + max);
-        stack_text.text = stack_Str;
+        stack_text.text = stack + "/" + max;
     }
     public void Synchronize_male() {
         male_text.text = InterfaceManager.current.Male_num.ToString();
@@ -147,7 +146,7 @@ public class UIManager_PlayScene : MonoBehaviour
         population_currentNum.text = pop_num.ToString();
         EndingManager.current.Change_population_most(pop_num);
         pop_num -= lowerLimit;
-        float ratio = (float)pop_num / (float)(upperLimit - lowerLimit);
+        float ratio = (float)pop_num / (upperLimit - lowerLimit);
         ratio = Mathf.Clamp01(ratio);
         population_bar_slider.value = ratio;
         population_current.anchoredPosition = new Vector2(ratio * 670, 0);
@@ -262,61 +261,61 @@ public class UIManager_PlayScene : MonoBehaviour
         {
             pos = SpiritManager.current.Fire_Activated[i].transform.position;
             
-            GameObject temp = ObjectPoolManager.current.GetObject((int)LAYERS.SPIRITMAPOBJECT);
-            temp.SetActive(true);
-            temp.transform.parent = spiritMap_object.transform;
-            int index = ObjectPoolManager.current.object_nameToInt(temp.name);
+            GameObject icon = ObjectPoolManager.current.GetObject((int)LAYERS.SPIRITMAPOBJECT);
+            icon.SetActive(true);
+            icon.transform.parent = spiritMap_object.transform;
+            int index = ObjectPoolManager.current.object_nameToInt(icon.name);
 
             SpiritManager.current.Spiritmapobject[index].DecideSpiritImage(0);
             x_ratio = (pos.x - mainMap_position.x) / mainMap_width;
             y_ratio = (pos.y - mainMap_position.y) / mainMap_height;
-            temp.transform.localPosition = new Vector3(spiritMap_width * x_ratio, spiritMap_height * y_ratio, 0);
-            temp.transform.localScale = Vector3.one;
+            icon.transform.localPosition = new Vector3(spiritMap_width * x_ratio, spiritMap_height * y_ratio, 0);
+            icon.transform.localScale = Vector3.one;
         }
         for (int i = 0; i < SpiritManager.current.Water_Activated.Count; i++)
         {
             pos = SpiritManager.current.Water_Activated[i].transform.position;
 
-            GameObject temp = ObjectPoolManager.current.GetObject((int)LAYERS.SPIRITMAPOBJECT);
-            temp.SetActive(true);
-            temp.transform.parent = spiritMap_object.transform;
-            int index = ObjectPoolManager.current.object_nameToInt(temp.name);
+            GameObject icon = ObjectPoolManager.current.GetObject((int)LAYERS.SPIRITMAPOBJECT);
+            icon.SetActive(true);
+            icon.transform.parent = spiritMap_object.transform;
+            int index = ObjectPoolManager.current.object_nameToInt(icon.name);
 
             SpiritManager.current.Spiritmapobject[index].DecideSpiritImage(1);
             x_ratio = (pos.x - mainMap_position.x) / mainMap_width;
             y_ratio = (pos.y - mainMap_position.y) / mainMap_height;
-            temp.transform.localPosition = new Vector3(spiritMap_width * x_ratio, spiritMap_height * y_ratio, 0);
-            temp.transform.localScale = Vector3.one;
+            icon.transform.localPosition = new Vector3(spiritMap_width * x_ratio, spiritMap_height * y_ratio, 0);
+            icon.transform.localScale = Vector3.one;
         }
         for (int i = 0; i < SpiritManager.current.Plague_Activated.Count; i++)
         {
             pos = SpiritManager.current.Plague_Activated[i].transform.position;
 
-            GameObject temp = ObjectPoolManager.current.GetObject((int)LAYERS.SPIRITMAPOBJECT);
-            temp.SetActive(true);
-            temp.transform.parent = spiritMap_object.transform;
-            int index = ObjectPoolManager.current.object_nameToInt(temp.name);
+            GameObject icon = ObjectPoolManager.current.GetObject((int)LAYERS.SPIRITMAPOBJECT);
+            icon.SetActive(true);
+            icon.transform.parent = spiritMap_object.transform;
+            int index = ObjectPoolManager.current.object_nameToInt(icon.name);
 
             SpiritManager.current.Spiritmapobject[index].DecideSpiritImage(2);
             x_ratio = (pos.x - mainMap_position.x) / mainMap_width;
             y_ratio = (pos.y - mainMap_position.y) / mainMap_height;
-            temp.transform.localPosition = new Vector3(spiritMap_width * x_ratio, spiritMap_height * y_ratio, 0);
-            temp.transform.localScale = Vector3.one;
+            icon.transform.localPosition = new Vector3(spiritMap_width * x_ratio, spiritMap_height * y_ratio, 0);
+            icon.transform.localScale = Vector3.one;
         }
         for (int i = 0; i < SpiritManager.current.Evil_Activated.Count; i++)
         {
             pos = SpiritManager.current.Evil_Activated[i].transform.position;
 
-            GameObject temp = ObjectPoolManager.current.GetObject((int)LAYERS.SPIRITMAPOBJECT);
-            temp.SetActive(true);
-            temp.transform.parent = spiritMap_object.transform;
-            int index = ObjectPoolManager.current.object_nameToInt(temp.name);
+            GameObject icon = ObjectPoolManager.current.GetObject((int)LAYERS.SPIRITMAPOBJECT);
+            icon.SetActive(true);
+            icon.transform.parent = spiritMap_object.transform;
+            int index = ObjectPoolManager.current.object_nameToInt(icon.name);
 
             SpiritManager.current.Spiritmapobject[index].DecideSpiritImage(3);
             x_ratio = (pos.x - mainMap_position.x) / mainMap_width;
             y_ratio = (pos.y - mainMap_position.y) / mainMap_height;
-            temp.transform.localPosition = new Vector3(spiritMap_width * x_ratio, spiritMap_height * y_ratio, 0);
-            temp.transform.localScale = Vector3.one;
+            icon.transform.localPosition = new Vector3(spiritMap_width * x_ratio, spiritMap_height * y_ratio, 0);
+            icon.transform.localScale = Vector3.one;
         }
 
         ////Reaper
@@ -586,17 +585,17 @@ public class UIManager_PlayScene : MonoBehaviour
 
     private string AddZero(int playtime_sec)
     {
-        string temp = string.Empty;
+        string text = string.Empty;
 
         if (playtime_sec < 10)
         {
-            temp += "0" + playtime_sec;        
+            text += "0" + playtime_sec;        
         }
         else
         {
-            temp += playtime_sec;
+            text += playtime_sec;
         }
-        return temp;
+        return text;
     }
 
     ////Effect
