@@ -685,7 +685,7 @@ public class UIManager_MainScene : MonoBehaviour
 
     private void Change_currentBottle_image()
     {
-        float fillamount = ((float)soulBottle_currentStack / (float)soulBottle_max[currentBottle_level]);
+        float fillamount = ((float)soulBottle_currentStack / soulBottle_max[currentBottle_level]);
         for (int i = 0; i < currentBottle_inside_image.Length; ++i)
         {
             currentBottle_inside_image[i].sprite = soulBottle_inside[currentBottle_level];
